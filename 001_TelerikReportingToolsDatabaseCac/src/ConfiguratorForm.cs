@@ -40,6 +40,22 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
             // connection string.
             this.configureButton.DataBindings.Add(new Binding("Enabled", this.configuratorModel, "ActionAllowed"));
             this.clearDataButton.DataBindings.Add(new Binding("Enabled", this.configuratorModel, "ActionAllowed"));
+
+            // Mono's Binding doesn't follow INotifyPropertyChanged, so each changed property is
+            // read into the controls bound to it.
+            this.configuratorModel.PropertyChanged += (sender, e) =>
+            {
+                foreach (Control control in new Control[] { this.handlerComboBox, this.backendComboBox, this.connectionTextBox, this.configureButton, this.clearDataButton })
+                {
+                    foreach (Binding binding in control.DataBindings)
+                    {
+                        if (binding.BindingMemberInfo.BindingField == e.PropertyName)
+                        {
+                            binding.ReadValue();
+                        }
+                    }
+                }
+            };
         }
 
         Binding CreateBinding(string propertyName, string dataMember)

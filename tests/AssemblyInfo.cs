@@ -1,0 +1,4 @@
+using Xunit;
+
+// Painting forms in parallel crashes libgdiplus under Mono.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]

@@ -1,0 +1,86 @@
+namespace Tests.VisualStudioDetection
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using global::VisualStudioDetection;
+    using Microsoft.VisualStudio.Setup.Configuration;
+    using Xunit;
+
+    public class DetectorTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "instances-" + Guid.NewGuid().ToString("N"));
+
+        class StandInDetector : VisualStudio2017Detector
+        {
+            readonly string folder;
+
+            public StandInDetector(string folder) { this.folder = folder; }
+
+            protected override ISetupConfiguration InstantiateSetupConfiguration()
+            {
+                return new SetupConfigurationStandIn.SetupConfigurationStandIn(this.folder);
+            }
+        }
+
+        void WriteInstance(string id, string json)
+        {
+            Directory.CreateDirectory(Path.Combine(this.folder, id));
+            File.WriteAllText(Path.Combine(this.folder, id, "state.json"), json);
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(this.folder)) Directory.Delete(this.folder, true);
+        }
+
+        [Fact]
+        public void ListsInstancesWithTheirDetails()
+        {
+            WriteInstance("a1b2", "{\"installationName\":\"VisualStudio/17.8.3+34330.188\",\"installationPath\":\"/vs/ent\","
+                + "\"product\":{\"id\":\"Microsoft.VisualStudio.Product.Enterprise\"},\"packages\":[{\"id\":\"Web\"},{\"id\":\"Sdk\"}]}");
+
+            var info = new StandInDetector(this.folder).GetVisualStudioInfos().Single();
+
+            Assert.Equal("a1b2", info.InstanceId);
+            Assert.Equal("/vs/ent", info.InstallationPath);
+            Assert.Equal("VisualStudio/17.8.3+34330.188", info.InstallationName);
+            Assert.Equal("Enterprise", info.Sku);
+            Assert.Equal(new[] { "Web", "Sdk" }, info.InstalledPackages);
+        }
+
+        [Fact]
+        public void MissingFieldsGiveEmptySkuEmptyNameAndNoPackages()
+        {
+            WriteInstance("bare", "{\"installationPath\":\"/vs/bare\"}");
+
+            var info = new StandInDetector(this.folder).GetVisualStudioInfos().Single();
+
+            Assert.Equal(string.Empty, info.Sku);
+            Assert.Equal(string.Empty, info.InstallationName);
+            Assert.Null(info.InstalledPackages);
+        }
+
+        [Fact]
+        public void FolderWithoutInstancesGivesEmptyList()
+        {
+            Directory.CreateDirectory(this.folder);
+
+            Assert.Empty(new StandInDetector(this.folder).GetVisualStudioInfos());
+        }
+
+        [Fact]
+        public void CurrentProcessIsTheInstanceHoldingTheProgram()
+        {
+            string programFolder = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            WriteInstance("other", "{\"installationPath\":\"/nowhere\"}");
+            WriteInstance("mine", "{\"installationPath\":\"" + Path.GetDirectoryName(programFolder) + "\"}");
+            var detector = new StandInDetector(this.folder);
+
+            Assert.Equal("mine", detector.GetVisualStudioInfoForCurrentProcess().InstanceId);
+
+            Directory.Delete(Path.Combine(this.folder, "mine"), true);
+            Assert.Null(detector.GetVisualStudioInfoForCurrentProcess().InstanceId);
+        }
+    }
+}
