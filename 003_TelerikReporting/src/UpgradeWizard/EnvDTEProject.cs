@@ -1,4 +1,5 @@
 using EnvDTE;
+using ProjectItem = EnvDTE.ProjectItem;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -12,10 +12,10 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
     /// </summary>
     internal class BinaryReferencesItem : UpgradeItem
     {
-        private ProjectItem projectItem;
+        private EnvDTE.ProjectItem projectItem;
         private BinaryFolder binaryFolder;
 
-        public BinaryReferencesItem(UpgradeContext context, ProjectItem projectItem)
+        public BinaryReferencesItem(UpgradeContext context, EnvDTE.ProjectItem projectItem)
             : base(context)
         {
             this.projectItem = projectItem;

@@ -577,6 +577,35 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         }
 
         /// <summary>
+        /// The name when it is a versioned assembly name of a product; otherwise null.
+        /// </summary>
+        protected System.Reflection.AssemblyName GetProductAssembly(string assemblyName)
+        {
+            try
+            {
+                var name = new System.Reflection.AssemblyName(assemblyName);
+                return name.Version != null && this.Products.ContainsAssembly(name) ? name : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The assembly-qualified type name with its product assembly replaced by the first one it
+        /// maps to; any other name is returned unchanged.
+        /// </summary>
+        protected string UpgradeTypeName(string typeName, Mapping mapping)
+        {
+            string shortName, assemblyName;
+            Utilities.TypeNamesHelper.GetShortAndQualifiedName(typeName ?? string.Empty, out shortName, out assemblyName);
+            var productAssembly = string.IsNullOrEmpty(assemblyName) ? null : this.GetProductAssembly(assemblyName);
+            Assemblies resolved = productAssembly == null ? null : mapping.ResolveAssembly(productAssembly);
+            return resolved == null || resolved.Count == 0 ? typeName : shortName + ", " + resolved[0].FullName;
+        }
+
+        /// <summary>
         /// Exact version equality; a null product version always gives false.
         /// </summary>
         public bool HaveSameBuildVersions(Version productVersion)

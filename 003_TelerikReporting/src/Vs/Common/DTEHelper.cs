@@ -46,7 +46,7 @@ namespace Telerik.Reporting.Vs.Common
 		/// Returns false if a checkout under source control leaves the file still not checked out,
 		/// or if the file cannot be opened for read/write.
 		/// </summary>
-		public static bool EnsureFileIsWritable(_DTE dte, string path)
+		public static bool EnsureFileIsWritable(DTE dte, string path)
 		{
 			if (dte != null)
 			{

@@ -16,5 +16,6 @@ namespace Telerik.Reporting.Vs.Common
         /// Returns the default value when the name has no value in the key.
         /// </summary>
         object GetValue(string name, object defaultValue);
+        void Close();
     }
 }

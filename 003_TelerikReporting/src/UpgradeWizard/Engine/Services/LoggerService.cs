@@ -118,11 +118,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
                     {
                         writer.WriteStartElement("event");
 
-                        if (logItem.ActionType != ActionType.None)
+                        if (logItem.ActionType != ActionType.Unknown)
                         {
                             writer.WriteAttributeString("action", logItem.ActionType.ToString());
                         }
-                        if (logItem.EventType != EventType.None)
+                        if (logItem.EventType != EventType.Unknown)
                         {
                             writer.WriteAttributeString("type", logItem.EventType.ToString());
                         }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using EnvDTE;
+using Process = System.Diagnostics.Process;
 
 namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
 {

@@ -1,0 +1,50 @@
+using System.Linq;
+using System.Reflection;
+using Telerik.Reporting.UpgradeWizard.Engine.Utilities;
+
+namespace Telerik.Reporting.UpgradeWizard.Engine
+{
+    /// <summary>
+    /// A .svc file whose ServiceHost directives name types of product assemblies.
+    /// </summary>
+    internal class ServiceItem : UpgradeItem
+    {
+        private ServiceFile serviceFile;
+
+        public ServiceItem(UpgradeContext context, IEnvDTEProjectItem projectItem)
+            : base(context)
+        {
+            this.FileType = Engine.FileType.Service;
+            this.FileName = projectItem.Files[0];
+            this.ItemName = projectItem.Name;
+        }
+
+        protected override bool AnalyzeInternal()
+        {
+            this.serviceFile = new ServiceFile(this.FileName);
+            AssemblyName productAssembly = this.serviceFile.ServiceHostDirectives
+                .SelectMany(directive => new[] { directive.Service, directive.Factory })
+                .Select(typeName => TypeNamesHelper.GetAssemblyQualifiedName(typeName ?? string.Empty))
+                .Where(name => !string.IsNullOrEmpty(name))
+                .Select(this.GetProductAssembly)
+                .FirstOrDefault(name => name != null);
+            this.Version = productAssembly == null ? null : productAssembly.Version;
+            return productAssembly != null;
+        }
+
+        protected override void UpgradeInternal()
+        {
+            Vs.Common.Mapping mapping = this.GetMapping();
+            if (mapping == null)
+            {
+                return;
+            }
+            foreach (ServiceHostDirective directive in this.serviceFile.ServiceHostDirectives)
+            {
+                directive.Service = this.UpgradeTypeName(directive.Service, mapping);
+                directive.Factory = this.UpgradeTypeName(directive.Factory, mapping);
+            }
+            this.serviceFile.Save();
+        }
+    }
+}
