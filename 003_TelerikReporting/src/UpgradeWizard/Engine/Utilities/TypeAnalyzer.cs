@@ -27,7 +27,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 }
             }
 
-            return Type.GetType(nonGenericTypeName, throwOnError, ignoreCase);
+            return Type.GetType(nonGenericTypeName, false, ignoreCase);
         }
     }
 }
