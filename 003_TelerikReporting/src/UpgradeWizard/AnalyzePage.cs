@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using EnvDTE;
+using ProjectItem = EnvDTE.ProjectItem;
 
 using Telerik.Reporting.WizardFramework;
 using Telerik.Reporting.UpgradeWizard.Engine;

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using EnvDTE;
+using ProjectItem = EnvDTE.ProjectItem;
 
 using Telerik.Reporting.WizardFramework;
 using Telerik.Reporting.UpgradeWizard.Engine;

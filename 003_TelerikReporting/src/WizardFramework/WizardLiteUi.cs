@@ -19,6 +19,19 @@ namespace Telerik.Reporting.WizardFramework
     }
 
     /// <summary>
+    /// Setting Cancel keeps the wizard on the page that is being left.
+    /// </summary>
+    class LeavePageEventArgs : CancelEventArgs
+    {
+        public bool Forward { get; private set; }
+
+        public LeavePageEventArgs(bool forward)
+        {
+            Forward = forward;
+        }
+    }
+
+    /// <summary>
     /// Designer that lets controls dropped on a wizard page go into its content panel instead of
     /// onto the page itself.
     /// </summary>

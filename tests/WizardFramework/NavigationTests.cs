@@ -1,0 +1,126 @@
+namespace Tests.WizardFramework
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Telerik.Reporting.UpgradeWizard;
+    using Telerik.Reporting.WizardFramework;
+    using Xunit;
+
+    public class NavigationTests
+    {
+        class NoServices : IServiceProvider
+        {
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        class RecordingPage : WizardPageBase
+        {
+            public bool Forward = true;
+            public bool Finish;
+            public bool RefuseLeave;
+            public List<string> Log;
+
+            public override bool AllowMoveForward { get { return this.Forward; } }
+
+            public override bool AllowFinish { get { return this.Finish; } }
+
+            public void Refresh(bool forward)
+            {
+                this.Forward = forward;
+                this.UpdateWizardUI();
+            }
+
+            protected override void OnEnterPage(EnterPageEventArgs e) { this.Log.Add("enter " + this.Name); }
+
+            protected override void OnLeavePage(LeavePageEventArgs e)
+            {
+                this.Log.Add("leave " + this.Name);
+                e.Cancel = this.RefuseLeave;
+            }
+        }
+
+        static Button Button(Form form, string name)
+        {
+            return (Button)form.Controls.Find(name, true).Single();
+        }
+
+        static string Buttons(Form form)
+        {
+            return string.Join(" ", new[] { "back", "next", "finish" }.Where(b => Button(form, b).Enabled));
+        }
+
+        [Fact]
+        public void UpgradeWizardStartsOnTheWelcomePageAndTheAnalyzePageAllowsNoMove()
+        {
+            using (var wizard = new UpgradeWizardForm(new NoServices()))
+            {
+                wizard.Show();
+                Assert.IsType<WelcomePage>(wizard.Controls.Find("WelcomePage", true).Single());
+                Assert.Equal("next", Buttons(wizard));
+
+                Button(wizard, "next").PerformClick();
+
+                Assert.Empty(wizard.Controls.Find("WelcomePage", true));
+                Assert.Single(wizard.Controls.Find("AnalyzePage", true));
+                Assert.Equal(string.Empty, Buttons(wizard));
+                wizard.ForceClose(DialogResult.Cancel);
+            }
+        }
+
+        [Fact]
+        public void ButtonsFollowThePagesAndARefusedLeaveKeepsThePage()
+        {
+            var log = new List<string>();
+            var first = new RecordingPage { Name = "first", Log = log };
+            var second = new RecordingPage { Name = "second", Log = log, Forward = false };
+            var last = new RecordingPage { Name = "last", Log = log };
+            first.NextPage = second;
+            second.NextPage = last;
+            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = first })
+            {
+                wizard.Show();
+                Assert.Equal("next", Buttons(wizard));
+
+                Button(wizard, "next").PerformClick();
+                Assert.Equal("back", Buttons(wizard));
+                second.Refresh(true);
+                Assert.Equal("back next", Buttons(wizard));
+
+                second.RefuseLeave = true;
+                Button(wizard, "next").PerformClick();
+                Assert.Same(second, wizard.Controls.Find("second", true).SingleOrDefault());
+                second.RefuseLeave = false;
+
+                Button(wizard, "next").PerformClick();
+                Assert.Equal("back finish", Buttons(wizard));
+                Button(wizard, "back").PerformClick();
+                Assert.Same(second, wizard.Controls.Find("second", true).SingleOrDefault());
+                Assert.Equal(new[] { "enter first", "leave first", "enter second", "leave second", "leave second", "enter last", "leave last", "enter second" }, log);
+                wizard.ForceClose(DialogResult.Cancel);
+            }
+        }
+
+        [Fact]
+        public void FinishWalksEveryPageToTheEnd()
+        {
+            var log = new List<string>();
+            var first = new RecordingPage { Name = "first", Log = log, Finish = true };
+            var second = new RecordingPage { Name = "second", Log = log };
+            var last = new RecordingPage { Name = "last", Log = log };
+            first.NextPage = second;
+            second.NextPage = last;
+            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = first })
+            {
+                wizard.Show();
+                Assert.Equal("next finish", Buttons(wizard));
+
+                Button(wizard, "finish").PerformClick();
+
+                Assert.Equal(DialogResult.OK, wizard.DialogResult);
+                Assert.Equal(new[] { "enter first", "leave first", "enter second", "leave second", "enter last", "leave last" }, log);
+            }
+        }
+    }
+}
