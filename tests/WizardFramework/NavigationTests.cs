@@ -41,6 +41,14 @@ namespace Tests.WizardFramework
             }
         }
 
+        static RecordingPage[] Chain(List<string> log)
+        {
+            var pages = new[] { "first", "second", "last" }.Select(name => new RecordingPage { Name = name, Log = log }).ToArray();
+            pages[0].NextPage = pages[1];
+            pages[1].NextPage = pages[2];
+            return pages;
+        }
+
         static Button Button(Form form, string name)
         {
             return (Button)form.Controls.Find(name, true).Single();
@@ -73,12 +81,10 @@ namespace Tests.WizardFramework
         public void ButtonsFollowThePagesAndARefusedLeaveKeepsThePage()
         {
             var log = new List<string>();
-            var first = new RecordingPage { Name = "first", Log = log };
-            var second = new RecordingPage { Name = "second", Log = log, Forward = false };
-            var last = new RecordingPage { Name = "last", Log = log };
-            first.NextPage = second;
-            second.NextPage = last;
-            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = first })
+            RecordingPage[] pages = Chain(log);
+            RecordingPage second = pages[1];
+            second.Forward = false;
+            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = pages[0] })
             {
                 wizard.Show();
                 Assert.Equal("next", Buttons(wizard));
@@ -106,12 +112,9 @@ namespace Tests.WizardFramework
         public void FinishWalksEveryPageToTheEnd()
         {
             var log = new List<string>();
-            var first = new RecordingPage { Name = "first", Log = log, Finish = true };
-            var second = new RecordingPage { Name = "second", Log = log };
-            var last = new RecordingPage { Name = "last", Log = log };
-            first.NextPage = second;
-            second.NextPage = last;
-            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = first })
+            RecordingPage[] pages = Chain(log);
+            pages[0].Finish = true;
+            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = pages[0] })
             {
                 wizard.Show();
                 Assert.Equal("next finish", Buttons(wizard));
