@@ -171,7 +171,7 @@ namespace VisualStudioStandIn
                 ["get_Saved"] = a => true,
                 ["Save"] = a => null,
                 ["get_DTE"] = a => this.Dte,
-                ["get_Object"] = a => webSite ? CreateWebSite(projectFolder) : null,
+                ["get_Object"] = a => webSite ? (object)CreateWebSite(projectFolder) : CreateLanguageProject(fullName),
             };
             project = StandIn.Create<Project>(members);
             return project;
@@ -286,6 +286,18 @@ namespace VisualStudioStandIn
                 ["Save"] = a => null,
                 ["Delete"] = a => { File.Delete(path); return null; },
                 ["get_Document"] = a => null,
+            });
+        }
+
+        /// <summary>The project's references, as its project file names them.</summary>
+        private static VSLangProj.VSProject CreateLanguageProject(string projectFile)
+        {
+            return StandIn.Create<VSLangProj.VSProject>(new Members
+            {
+                ["get_References"] = a => StandIn.Create<VSLangProj.References>(Collection(XDocument.Load(projectFile).Descendants()
+                    .Where(e => e.Name.LocalName == "Reference" && e.Attribute("Include") != null)
+                    .Select(e => (object)StandIn.Create<VSLangProj.Reference>(new Members { ["get_Name"] = b => ((string)e.Attribute("Include")).Split(',')[0].Trim() }))
+                    .ToList())),
             });
         }
 

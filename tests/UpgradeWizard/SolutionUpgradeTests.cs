@@ -1,7 +1,6 @@
 namespace Tests.UpgradeWizard
 {
     using System;
-    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using Telerik.Reporting.UpgradeWizard.Engine;
@@ -12,17 +11,6 @@ namespace Tests.UpgradeWizard
 
     public class SolutionUpgradeTests
     {
-        class Services : IServiceProvider
-        {
-            public readonly Dictionary<Type, object> All = new Dictionary<Type, object>();
-
-            public object GetService(Type serviceType)
-            {
-                object service;
-                return this.All.TryGetValue(serviceType, out service) ? service : null;
-            }
-        }
-
         readonly string solutionFile = TestProducts.CopySampleSolution();
         readonly string folder;
         readonly UpgradeContext context;
@@ -32,12 +20,12 @@ namespace Tests.UpgradeWizard
         public SolutionUpgradeTests()
         {
             this.folder = Path.GetDirectoryName(this.solutionFile);
-            var services = new Services();
-            services.All[typeof(EnvDTE.DTE)] = new DteStandIn(this.solutionFile).Dte;
+            var dte = new DteStandIn(this.solutionFile).Dte;
+            var services = new Services { { typeof(EnvDTE.DTE), dte } };
             this.context = new UpgradeContext(services) { Products = new ProductListEx() };
             this.context.AddService(typeof(ILoggerService), this.logger);
             this.context.AddService(typeof(IChecksumValidaionService), new ChecksumValidationService(this.context));
-            this.solution = new SolutionItem(this.context, ((EnvDTE.DTE)services.All[typeof(EnvDTE.DTE)]).Solution);
+            this.solution = new SolutionItem(this.context, dte.Solution);
         }
 
         string Read(string relativePath)

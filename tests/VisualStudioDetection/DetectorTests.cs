@@ -4,29 +4,15 @@ namespace Tests.VisualStudioDetection
     using System.IO;
     using System.Linq;
     using global::VisualStudioDetection;
-    using Microsoft.VisualStudio.Setup.Configuration;
     using Xunit;
 
     public class DetectorTests : IDisposable
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "instances-" + Guid.NewGuid().ToString("N"));
 
-        class StandInDetector : VisualStudio2017Detector
-        {
-            readonly string folder;
-
-            public StandInDetector(string folder) { this.folder = folder; }
-
-            protected override ISetupConfiguration InstantiateSetupConfiguration()
-            {
-                return new SetupConfigurationStandIn.SetupConfigurationStandIn(this.folder);
-            }
-        }
-
         void WriteInstance(string id, string json)
         {
-            Directory.CreateDirectory(Path.Combine(this.folder, id));
-            File.WriteAllText(Path.Combine(this.folder, id, "state.json"), json);
+            StandInDetector.WriteInstance(this.folder, id, json);
         }
 
         public void Dispose()

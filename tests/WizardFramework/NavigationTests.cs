@@ -10,11 +10,6 @@ namespace Tests.WizardFramework
 
     public class NavigationTests
     {
-        class NoServices : IServiceProvider
-        {
-            public object GetService(Type serviceType) { return null; }
-        }
-
         class RecordingPage : WizardPageBase
         {
             public bool Forward = true;
@@ -62,7 +57,7 @@ namespace Tests.WizardFramework
         [Fact]
         public void UpgradeWizardStartsOnTheWelcomePageAndTheAnalyzePageAllowsNoMove()
         {
-            using (var wizard = new UpgradeWizardForm(new NoServices()))
+            using (var wizard = new UpgradeWizardForm(new Services()))
             {
                 wizard.Show();
                 Assert.IsType<WelcomePage>(wizard.Controls.Find("WelcomePage", true).Single());
@@ -84,7 +79,7 @@ namespace Tests.WizardFramework
             RecordingPage[] pages = Chain(log);
             RecordingPage second = pages[1];
             second.Forward = false;
-            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = pages[0] })
+            using (var wizard = new WizardLiteForm(new Services()) { StartPage = pages[0] })
             {
                 wizard.Show();
                 Assert.Equal("next", Buttons(wizard));
@@ -114,7 +109,7 @@ namespace Tests.WizardFramework
             var log = new List<string>();
             RecordingPage[] pages = Chain(log);
             pages[0].Finish = true;
-            using (var wizard = new WizardLiteForm(new NoServices()) { StartPage = pages[0] })
+            using (var wizard = new WizardLiteForm(new Services()) { StartPage = pages[0] })
             {
                 wizard.Show();
                 Assert.Equal("next finish", Buttons(wizard));

@@ -5,9 +5,9 @@ using Microsoft.VisualStudio.Shell;
 using Telerik.Reporting.Vs.Common;
 using Telerik.Reporting.VsX.VisualStudio;
 using Microsoft.Win32;
-using Telerik.VisualStudio.Detection;
+using VisualStudioDetection;
 
-namespace Telerik.Reporting.VsX.VisualStudio
+namespace Telerik.Reporting.Vs.Common.VisualStudio
 {
     internal class VisualStudioInfo : IVisualStudioInfo
     {
@@ -23,17 +23,17 @@ namespace Telerik.Reporting.VsX.VisualStudio
         private const string NoServicePack = "0";
         private readonly EnvDTE.DTE dte;
         private readonly IVsServicePackParser vsSPparser;
-        private readonly IVisualStudioDetector visualStudioDetector;
+        private readonly IVisualStudio2017Detector visualStudioDetector;
         private string version;
         private string edition;
         private string servicePack;
         private bool? isInDebug;
 
-        public VisualStudioInfo(EnvDTE.DTE dte) : this(dte, new VsServicePackParser(), new VisualStudioDetector())
+        public VisualStudioInfo(EnvDTE.DTE dte) : this(dte, new VsServicePackParser(), new VisualStudio2017Detector())
         {
         }
 
-        public VisualStudioInfo(EnvDTE.DTE dte, IVsServicePackParser vsSPparser, IVisualStudioDetector visualStudioDetector)
+        public VisualStudioInfo(EnvDTE.DTE dte, IVsServicePackParser vsSPparser, IVisualStudio2017Detector visualStudioDetector)
         {
             this.dte = dte;
             this.vsSPparser = vsSPparser;
@@ -96,7 +96,7 @@ namespace Telerik.Reporting.VsX.VisualStudio
         {
             get
             {
-                Telerik.VisualStudio.Detection.IVisualStudioInfo vsInfo = this.visualStudioDetector.GetVisualStudioInfoForCurrentProcess();
+                VisualStudioDetection.VisualStudioInfo vsInfo = this.visualStudioDetector.GetVisualStudioInfoForCurrentProcess();
                 if (vsInfo != null)
                 {
                     return vsInfo.InstalledPackages;

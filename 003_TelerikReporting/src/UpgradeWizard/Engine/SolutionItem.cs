@@ -1,5 +1,6 @@
 using System.IO;
 using Telerik.Reporting.UpgradeWizard.Engine.Interfaces;
+using Telerik.Reporting.Vs.Common.Helpers;
 
 namespace Telerik.Reporting.UpgradeWizard.Engine
 {
@@ -9,8 +10,6 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
     /// </summary>
     internal class SolutionItem : UpgradeItemContainer
     {
-        private const string SolutionFolderKind = "{66A26720-8FB5-11D2-AA7E-00C04F688DDE}";
-
         public SolutionItem(UpgradeContext context, EnvDTE.Solution solution)
             : base(context)
         {
@@ -19,25 +18,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             this.ItemName = Path.GetFileNameWithoutExtension(solution.FullName);
             this.IsForBackup = true;
             this.IsForRestore = true;
-            foreach (EnvDTE.Project project in solution.Projects)
-            {
-                this.AddProject(project);
-            }
-        }
-
-        private void AddProject(EnvDTE.Project project)
-        {
-            if (project.Kind != SolutionFolderKind)
+            foreach (EnvDTE.Project project in ReportingProjectSearchersFactory.GetProjects(solution))
             {
                 this.Items.Add(new ProjectItem(this.Context, new EnvDTEProject(project, this.Context)));
-                return;
-            }
-            foreach (EnvDTE.ProjectItem item in project.ProjectItems)
-            {
-                if (item.SubProject != null)
-                {
-                    this.AddProject(item.SubProject);
-                }
             }
         }
 
