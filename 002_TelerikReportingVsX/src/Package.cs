@@ -50,7 +50,7 @@ namespace Telerik.Reporting.VsX
         private readonly List<ToolWindowPane> toolWindows = new List<ToolWindowPane>();
         private DocumentEvents documentEvents;
 
-        protected VisualStudioInfo visualStudioInfo;
+        private VisualStudioInfo visualStudioInfo;
 
         private ReportingMCPServerConfigurationManager reportingMCPConfigurationManager;
         private OleMenuCommand addMCPServerForSolutionCmd;
@@ -205,6 +205,7 @@ namespace Telerik.Reporting.VsX
                 await base.JoinableTaskFactory.SwitchToMainThreadAsync(cancellationToken);
 
                 this.RegisterToolWindows();
+                this.AddService(typeof(SToolWindowsFrameProvider), (container, token, type) => Task.FromResult<object>(new ToolWindowsFrameProvider(this)));
 
                 this.upgradeWizardHost = new UpgradeWizardHost(this);              
 

@@ -55,6 +55,8 @@ namespace VisualStudioStandIn
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             }
             this.joinableTaskContext = new JoinableTaskContext(Thread.CurrentThread, SynchronizationContext.Current);
+            // Each shell is a new Visual Studio: the SDK's cached context of an earlier one goes.
+            typeof(ThreadHelper).GetField("_joinableTaskContextCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             this.mainThreadScheduler = TaskScheduler.FromCurrentSynchronizationContext();
             this.Dte = new DteStandIn(solutionFile);
             this.Analytics = new Analytics();
@@ -165,10 +167,10 @@ namespace VisualStudioStandIn
                 ["GetServiceProgressCallback"] = a => null,
             });
             var progress = StandIn.Create<IAsyncProgressCallback>(new Members { ["ReportProgress"] = a => null });
+            ErrorHandler.ThrowOnFailure(package.SetSite(this));
             IVsTask initialization = ((IAsyncLoadablePackageInitialize)package).Initialize(asyncServiceProvider, proffer, progress);
             this.WaitOnUIThread(() => initialization.IsCompleted);
             initialization.GetResult();
-            ErrorHandler.ThrowOnFailure(package.SetSite(this));
             return package;
         }
 
@@ -427,6 +429,6 @@ namespace VisualStudioStandIn
 
         public bool ShowToolWindow(Guid toolWindow) { throw new NotImplementedException(); }
 
-        public System.Collections.IDictionary Styles { get { throw new NotImplementedException(); } }
+        public System.Collections.IDictionary Styles { get; } = new System.Collections.Hashtable();
     }
 }

@@ -1,10 +1,12 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace Telerik.Reporting.Interfaces
 {
     /// <summary>
     /// Telemetry sink for exceptions, feature usage, feature timing and success rates.
     /// </summary>
+    [Guid("6B1D3F0A-52C4-4E8B-9D27-1A4F8C3E7B90")]
     interface IAnalytics
     {
         void TrackException(Exception exception);

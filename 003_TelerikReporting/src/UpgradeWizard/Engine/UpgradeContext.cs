@@ -45,7 +45,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
                     return service;
                 }
             }
-            return this.parent == null ? null : this.parent.GetService(serviceType);
+            // Mono gives every interface without a Guid attribute the same GUID, so a Visual Studio
+            // service provider can answer another service; only a service of the type asked for is
+            // handed on.
+            object parentService = this.parent == null ? null : this.parent.GetService(serviceType);
+            return serviceType.IsInstanceOfType(parentService) ? parentService : null;
         }
 
         public void AddService(Type serviceType, object service)
