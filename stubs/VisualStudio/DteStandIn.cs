@@ -17,7 +17,8 @@ namespace VisualStudioStandIn
         public const string PhysicalFileKind = "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}";
         public const string PhysicalFolderKind = "{6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}";
         public const string SolutionFolderKind = "{66A26720-8FB5-11D2-AA7E-00C04F688DDE}";
-        public const string WebSiteKind = "{E24C65DC-7377-472B-9ABA-BC803B73C61A}";
+        /// <summary>As Visual Studio spells it, with one lower-case letter.</summary>
+        public const string WebSiteKind = "{E24C65DC-7377-472b-9ABA-BC803B73C61A}";
         private const string SlnSolutionFolderKind = "{2150E333-8FDC-42A3-9474-1A3956D46DE8}";
 
         private readonly List<_dispDocumentEvents_DocumentSavedEventHandler> documentSaved = new List<_dispDocumentEvents_DocumentSavedEventHandler>();
@@ -105,6 +106,7 @@ namespace VisualStudioStandIn
             foreach (Match match in Regex.Matches(text, @"^Project\(""(?<kind>[^""]+)""\)\s*=\s*""(?<name>[^""]*)""\s*,\s*""(?<path>[^""]*)""\s*,\s*""(?<guid>[^""]+)""", RegexOptions.Multiline))
             {
                 string kind = match.Groups["kind"].Value.ToUpperInvariant();
+                kind = kind == WebSiteKind.ToUpperInvariant() ? WebSiteKind : kind;
                 string name = match.Groups["name"].Value;
                 string path = match.Groups["path"].Value;
                 string guid = match.Groups["guid"].Value;

@@ -163,8 +163,8 @@ namespace Telerik.Reporting.UpgradeWizard
         }
 
         /// <summary>
-        /// Answers true for an unversioned name or one not belonging to a supported product, so
-        /// such names count as old.
+        /// Answers true for a name that needs no upgrade: an unversioned name, one not belonging to
+        /// a supported product, or one that no installed product is newer than.
         /// </summary>
         private bool IsOldProductAssemblyName(AssemblyName assemblyName)
         {
@@ -179,7 +179,7 @@ namespace Telerik.Reporting.UpgradeWizard
                 Version productVersion = product.Version;
 
                 // A name is current only if no installed product is newer; e.g. with 2.0
-                // installed, a 1.5 reference returns true and a 2.0 one false.
+                // installed, a 1.5 reference returns false and a 2.0 one true.
                 if (product.IsInstalled
                     && productVersion > assemblyName.Version)
                 {
@@ -201,7 +201,7 @@ namespace Telerik.Reporting.UpgradeWizard
                 if (!string.IsNullOrEmpty(configReference.Assembly))
                 {
                     AssemblyName assemblyName = new AssemblyName(configReference.Assembly);
-                    if (this.IsOldProductAssemblyName(assemblyName))
+                    if (!this.IsOldProductAssemblyName(assemblyName))
                     {
                         return true;
                     }
@@ -217,7 +217,7 @@ namespace Telerik.Reporting.UpgradeWizard
 
             foreach (AssemblyName assemblyName in binaryFolder.AssemblyNames)
             {
-                if (this.IsOldProductAssemblyName(assemblyName))
+                if (!this.IsOldProductAssemblyName(assemblyName))
                 {
                     return true;
                 }

@@ -1,0 +1,1 @@
+/* report viewer script, release 12 */
