@@ -43,6 +43,8 @@ namespace Tests.UpgradeWizard
         {
             string folder = Path.Combine(Path.GetTempPath(), "upgrade-tests-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(data, "InstalledProduct"), Path.Combine(folder, "install"));
+            // The tests' release is the only installed product.
+            Registry.LocalMachine.DeleteSubKeyTree(ProductListEx.InstalledProductsKey, false);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductListEx.InstalledProductsKey + @"\Test Release 12"))
             {
                 key.SetValue(string.Empty, Path.Combine(folder, "install"));

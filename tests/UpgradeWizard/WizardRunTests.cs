@@ -1,0 +1,54 @@
+namespace Tests.UpgradeWizard
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Threading;
+    using System.Windows.Forms;
+    using System.Windows.Forms.Design;
+    using Telerik.Reporting.UpgradeWizard;
+    using VisualStudioStandIn;
+    using Xunit;
+
+    public class WizardRunTests
+    {
+        static void NextUntil(Form wizard, string button, string page)
+        {
+            ((Button)wizard.Controls.Find(button, true).Single()).PerformClick();
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (page != null && !wizard.Controls.Find(page, true).Any() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            Assert.True(page == null || wizard.Controls.Find(page, true).Any(), page);
+        }
+
+        [Fact]
+        public void WizardWalkedPageByPageUpgradesTheSampleSolution()
+        {
+            string installed = TestProducts.InstallFolder;
+            string solution = TestProducts.CopySampleSolution();
+            string folder = Path.GetDirectoryName(solution);
+            var dte = new DteStandIn(solution);
+            var ui = new UIServiceStandIn();
+
+            using (var wizard = new UpgradeWizardForm(new Services { { typeof(EnvDTE.DTE), dte.Dte }, { typeof(IUIService), ui } }))
+            {
+                wizard.Show();
+                NextUntil(wizard, "next", "ProjectPage");
+                NextUntil(wizard, "next", "BackupPage");
+                NextUntil(wizard, "next", "PreviewPage");
+                NextUntil(wizard, "next", "SummaryPage");
+                NextUntil(wizard, "finish", null);
+                Assert.Equal(DialogResult.OK, wizard.DialogResult);
+            }
+
+            Assert.Empty(ui.Messages);
+            Assert.Contains("Telerik.Reporting, Version=12.0.18.416", File.ReadAllText(Path.Combine(folder, "WebApp", "WebApp.csproj")));
+            Assert.True(File.Exists(Path.Combine(folder, "Backup", "WebApp", "WebApp.csproj")));
+            Assert.Contains("action=\"Upgrade\" type=\"Success\"", File.ReadAllText(Path.Combine(folder, "UpgradeWizardLog.xml")));
+            Assert.Equal(new[] { Path.Combine(folder, "UpgradeWizardLog.xml") }, dte.Navigated);
+        }
+    }
+}
