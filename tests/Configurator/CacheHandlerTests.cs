@@ -8,17 +8,18 @@ namespace Tests.Configurator
 
     public class CacheHandlerTests
     {
-        /// <summary>The test database that .ci/run starts; TEST_POSTGRESQL overrides it.</summary>
-        static readonly string postgreSql = Environment.GetEnvironmentVariable("TEST_POSTGRESQL")
-            ?? "Host=127.0.0.1;Username=cache;Password=cache;Database=cache";
+        /// <summary>The test databases that .ci/run starts.</summary>
+        const string PostgreSql = "Host=127.0.0.1;Username=cache;Password=cache;Database=cache";
+        const string MariaDb = "Server=127.0.0.1;User ID=cache;Password=cache;Database=cache";
 
         [Theory]
         [InlineData("postgresql", "Npgsql")]
         [InlineData("sqlite", "Mono.Data.Sqlite")]
+        [InlineData("mysql", "MySqlConnector")]
         public void ConfigureCreatesTheSchemaAndClearDataRemovesTheStates(string backend, string provider)
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
-            string connectionString = backend == "sqlite" ? "Data Source=" + file : postgreSql;
+            string connectionString = backend == "sqlite" ? "Data Source=" + file : backend == "mysql" ? MariaDb : PostgreSql;
             var handler = new CacheHandler();
             Execute(provider, connectionString, "DROP TABLE IF EXISTS tr_SessionState");
 
