@@ -139,6 +139,7 @@ namespace VisualStudioStandIn
             return StandIn.Create<Project>(new Members
             {
                 ["get_Name"] = a => name,
+                ["get_FullName"] = a => string.Empty,
                 ["get_Kind"] = a => SolutionFolderKind,
                 ["get_ProjectItems"] = a => StandIn.Create<ProjectItems>(Collection(children.Select(child => (object)StandIn.Create<ProjectItem>(new Members
                 {
