@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Telerik.Reporting.UpgradeWizard.Engine.Utilities;
 using Telerik.Reporting.Vs.Common;
 
@@ -15,11 +14,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         private ConfigFile configFile;
 
         public ConfigItem(UpgradeContext context, IEnvDTEProjectItem projectItem)
-            : base(context)
+            : base(context, Engine.FileType.Config, projectItem)
         {
-            this.FileType = Engine.FileType.Config;
-            this.FileName = projectItem.Files[0];
-            this.ItemName = projectItem.Name;
         }
 
         private IEnumerable<string> TypeNames
@@ -37,13 +33,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         protected override bool AnalyzeInternal()
         {
             this.configFile = new ConfigFile(this.FileName);
-            AssemblyName productAssembly = this.configFile.ConfigReferences.Select(r => r.Assembly)
-                .Concat(this.TypeNames.Select(t => TypeNamesHelper.GetAssemblyQualifiedName(t)))
-                .Where(name => !string.IsNullOrEmpty(name))
-                .Select(this.GetProductAssembly)
-                .FirstOrDefault(name => name != null);
-            this.Version = productAssembly == null ? null : productAssembly.Version;
-            return productAssembly != null;
+            return this.TakeProductVersion(this.configFile.ConfigReferences.Select(r => r.Assembly)
+                .Concat(this.TypeNames.Select(t => TypeNamesHelper.GetAssemblyQualifiedName(t))));
         }
 
         protected override void UpgradeInternal()
@@ -53,23 +44,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             {
                 return;
             }
-            foreach (ConfigReference reference in this.configFile.ConfigReferences.ToList())
-            {
-                AssemblyName productAssembly = string.IsNullOrEmpty(reference.Assembly) ? null : this.GetProductAssembly(reference.Assembly);
-                if (productAssembly == null)
-                {
-                    continue;
-                }
-                this.configFile.ConfigReferences.Remove(reference);
-                foreach (AssemblyName newName in mapping.ResolveAssembly(productAssembly) ?? new Assemblies())
-                {
-                    var newReference = new ConfigReference(reference) { Assembly = newName.FullName };
-                    if (!this.configFile.ConfigReferences.Contains(newReference))
-                    {
-                        this.configFile.ConfigReferences.Add(newReference);
-                    }
-                }
-            }
+            this.ReplaceProductAssemblies(this.configFile.ConfigReferences, r => r.Assembly, (r, newName) => new ConfigReference(r) { Assembly = newName.FullName }, mapping);
             this.configFile.HttpHandlers.ForEach(h => h.Type = this.UpgradeTypeName(h.Type, mapping));
             this.configFile.ServerHandlers.ForEach(h => h.Type = this.UpgradeTypeName(h.Type, mapping));
             this.configFile.ConfigSections.ForEach(s => s.Type = this.UpgradeTypeName(s.Type, mapping));

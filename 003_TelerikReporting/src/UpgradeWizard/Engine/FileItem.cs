@@ -17,10 +17,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         private Item item;
 
         public FileItem(UpgradeContext context, EnvDTE.Project project, IEnvDTEProjectItem projectItem)
-            : base(context)
+            : base(context, Engine.FileType.ViewerTemplate, projectItem)
         {
-            this.FileName = projectItem.Files[0];
-            this.ItemName = projectItem.Name;
             switch (Path.GetExtension(this.FileName).ToLowerInvariant())
             {
                 case ".js":
@@ -28,9 +26,6 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
                     break;
                 case ".css":
                     this.FileType = Engine.FileType.StyleSheet;
-                    break;
-                default:
-                    this.FileType = Engine.FileType.ViewerTemplate;
                     break;
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Telerik.Reporting.UpgradeWizard.Engine.Interfaces;
 using Telerik.Reporting.Vs.Common;
 
@@ -66,10 +65,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             if (File.Exists(this.FileName))
             {
                 this.projectFile = new ProjectFile(this.FileName);
-                AssemblyName productAssembly = this.projectFile.AssemblyReferences
-                    .Select(ProjectExtensions.GetAssemblyName)
-                    .FirstOrDefault(this.IsProductAssembly);
-                this.Version = productAssembly == null ? null : productAssembly.Version;
+                this.TakeProductVersion(this.projectFile.AssemblyReferences.Select(reference => reference.Include));
             }
             foreach (IUpgradeItem item in this.project.GetItems())
             {
@@ -89,24 +85,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             {
                 return;
             }
-            foreach (AssemblyReference reference in this.projectFile.AssemblyReferences.ToList())
+            this.ReplaceProductAssemblies(this.projectFile.AssemblyReferences, r => r.Include, (r, newName) => new AssemblyReference(r)
             {
-                AssemblyName assemblyName = ProjectExtensions.GetAssemblyName(reference);
-                if (!this.IsProductAssembly(assemblyName))
-                {
-                    continue;
-                }
-                this.projectFile.AssemblyReferences.Remove(reference);
-                foreach (AssemblyName newName in mapping.ResolveAssembly(assemblyName) ?? new Assemblies())
-                {
-                    var newReference = new AssemblyReference(reference) { Include = newName.FullName };
-                    if (!string.IsNullOrEmpty(newName.CodeBase))
-                    {
-                        newReference.HintPath = new Uri(newName.CodeBase).LocalPath;
-                    }
-                    this.projectFile.AssemblyReferences.Add(newReference);
-                }
-            }
+                Include = newName.FullName,
+                HintPath = string.IsNullOrEmpty(newName.CodeBase) ? r.HintPath : new Uri(newName.CodeBase).LocalPath,
+            }, mapping);
             this.projectFile.Save();
         }
 
@@ -124,11 +107,6 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         protected override void RestoreInternal()
         {
             ((IBackupService)this.Context.GetService(typeof(IBackupService))).RestoreDirectory(this.Folder);
-        }
-
-        private bool IsProductAssembly(AssemblyName assemblyName)
-        {
-            return assemblyName != null && assemblyName.Version != null && this.Products.ContainsAssembly(assemblyName);
         }
 
         private static FileType GetFileType(string kind)

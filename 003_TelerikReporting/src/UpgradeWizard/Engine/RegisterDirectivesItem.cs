@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Telerik.Reporting.UpgradeWizard.Engine.Utilities;
 using Telerik.Reporting.Vs.Common;
 
@@ -24,12 +23,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
 
         protected override bool AnalyzeInternal()
         {
-            AssemblyName productAssembly = this.registerDirectives
-                .Where(directive => !string.IsNullOrEmpty(directive.Assembly))
-                .Select(directive => this.GetProductAssembly(directive.Assembly))
-                .FirstOrDefault(name => name != null);
-            this.Version = productAssembly == null ? null : productAssembly.Version;
-            return productAssembly != null;
+            return this.TakeProductVersion(this.registerDirectives.Select(directive => directive.Assembly));
         }
 
         /// <summary>
@@ -42,23 +36,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             {
                 return;
             }
-            foreach (RegisterDirective directive in new RegisterDirectives(this.registerDirectives))
-            {
-                AssemblyName productAssembly = string.IsNullOrEmpty(directive.Assembly) ? null : this.GetProductAssembly(directive.Assembly);
-                if (productAssembly == null)
-                {
-                    continue;
-                }
-                this.registerDirectives.Remove(directive);
-                foreach (AssemblyName newName in mapping.ResolveAssembly(productAssembly) ?? new Assemblies())
-                {
-                    var newDirective = new RegisterDirective(directive) { Assembly = newName.FullName };
-                    if (!this.registerDirectives.Contains(newDirective))
-                    {
-                        this.registerDirectives.Add(newDirective);
-                    }
-                }
-            }
+            this.ReplaceProductAssemblies(this.registerDirectives, d => d.Assembly, (d, newName) => new RegisterDirective(d) { Assembly = newName.FullName }, mapping);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Telerik.Reporting.UpgradeWizard.Engine.Utilities;
 using Telerik.Reporting.Vs.Common;
 
@@ -13,19 +12,14 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         private ResourceFile resourceFile;
 
         public ResourceItem(UpgradeContext context, IEnvDTEProjectItem projectItem)
-            : base(context)
+            : base(context, Engine.FileType.Resource, projectItem)
         {
-            this.FileType = Engine.FileType.Resource;
-            this.FileName = projectItem.Files[0];
-            this.ItemName = projectItem.Name;
         }
 
         protected override bool AnalyzeInternal()
         {
             this.resourceFile = new ResourceFile(this.FileName);
-            AssemblyName productAssembly = this.resourceFile.AssemblyNames.FirstOrDefault(this.Products.ContainsAssembly);
-            this.Version = productAssembly == null ? null : productAssembly.Version;
-            return productAssembly != null;
+            return this.TakeProductVersion(this.resourceFile.AssemblyNames.Select(name => name.FullName));
         }
 
         /// <summary>
@@ -39,21 +33,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             {
                 return;
             }
-            foreach (AssemblyName assemblyName in new AssemblyNames(this.resourceFile.AssemblyNames))
-            {
-                if (!this.Products.ContainsAssembly(assemblyName))
-                {
-                    continue;
-                }
-                this.resourceFile.AssemblyNames.Remove(assemblyName);
-                foreach (AssemblyName newName in mapping.ResolveAssembly(assemblyName) ?? new Assemblies())
-                {
-                    if (!this.resourceFile.AssemblyNames.Contains(newName))
-                    {
-                        this.resourceFile.AssemblyNames.Add(newName);
-                    }
-                }
-            }
+            this.ReplaceProductAssemblies(this.resourceFile.AssemblyNames, n => n.FullName, (n, newName) => newName, mapping);
             this.resourceFile.Save();
         }
     }

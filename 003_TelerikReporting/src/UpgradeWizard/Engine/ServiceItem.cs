@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Telerik.Reporting.UpgradeWizard.Engine.Utilities;
 
 namespace Telerik.Reporting.UpgradeWizard.Engine
@@ -12,24 +11,16 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         private ServiceFile serviceFile;
 
         public ServiceItem(UpgradeContext context, IEnvDTEProjectItem projectItem)
-            : base(context)
+            : base(context, Engine.FileType.Service, projectItem)
         {
-            this.FileType = Engine.FileType.Service;
-            this.FileName = projectItem.Files[0];
-            this.ItemName = projectItem.Name;
         }
 
         protected override bool AnalyzeInternal()
         {
             this.serviceFile = new ServiceFile(this.FileName);
-            AssemblyName productAssembly = this.serviceFile.ServiceHostDirectives
+            return this.TakeProductVersion(this.serviceFile.ServiceHostDirectives
                 .SelectMany(directive => new[] { directive.Service, directive.Factory })
-                .Select(typeName => TypeNamesHelper.GetAssemblyQualifiedName(typeName ?? string.Empty))
-                .Where(name => !string.IsNullOrEmpty(name))
-                .Select(this.GetProductAssembly)
-                .FirstOrDefault(name => name != null);
-            this.Version = productAssembly == null ? null : productAssembly.Version;
-            return productAssembly != null;
+                .Select(typeName => TypeNamesHelper.GetAssemblyQualifiedName(typeName ?? string.Empty)));
         }
 
         protected override void UpgradeInternal()

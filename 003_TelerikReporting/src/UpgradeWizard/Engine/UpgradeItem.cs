@@ -236,6 +236,17 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         }
 
         /// <summary>
+        /// An item for the first file of a project item, under the project item's name.
+        /// </summary>
+        protected UpgradeItem(UpgradeContext context, FileType fileType, IEnvDTEProjectItem projectItem)
+            : this(context)
+        {
+            this.fileType = fileType;
+            this.fileName = projectItem.Files[0];
+            this.itemName = projectItem.Name;
+        }
+
+        /// <summary>
         /// Null when either the detected version or the target version is unknown; upgrade hooks
         /// then change nothing.
         /// </summary>
@@ -589,6 +600,41 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             catch (Exception)
             {
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Takes the version of the first name that is a product assembly; false when none is.
+        /// </summary>
+        protected bool TakeProductVersion(System.Collections.Generic.IEnumerable<string> assemblyNames)
+        {
+            var productAssembly = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(assemblyNames, this.GetProductAssembly), name => name != null);
+            this.version = productAssembly == null ? null : productAssembly.Version;
+            return productAssembly != null;
+        }
+
+        /// <summary>
+        /// Replaces each entry that names a product assembly by one entry for each assembly that
+        /// the mapping gives for it; an entry already there is not added twice.
+        /// </summary>
+        protected void ReplaceProductAssemblies<T>(System.Collections.Generic.ICollection<T> entries, Func<T, string> assemblyName, Func<T, System.Reflection.AssemblyName, T> replace, Mapping mapping)
+        {
+            foreach (T entry in System.Linq.Enumerable.ToList(entries))
+            {
+                var productAssembly = this.GetProductAssembly(assemblyName(entry));
+                if (productAssembly == null)
+                {
+                    continue;
+                }
+                entries.Remove(entry);
+                foreach (System.Reflection.AssemblyName newName in mapping.ResolveAssembly(productAssembly) ?? new Assemblies())
+                {
+                    T newEntry = replace(entry, newName);
+                    if (!entries.Contains(newEntry))
+                    {
+                        entries.Add(newEntry);
+                    }
+                }
             }
         }
 

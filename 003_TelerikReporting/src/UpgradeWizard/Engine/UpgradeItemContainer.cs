@@ -129,6 +129,12 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             this.items = new UpgradeItems();
         }
 
+        protected UpgradeItemContainer(UpgradeContext context, FileType fileType, IEnvDTEProjectItem projectItem)
+            : base(context, fileType, projectItem)
+        {
+            this.items = new UpgradeItems();
+        }
+
         #region IUpgradeItem members
         public override bool Backup()
         {

@@ -12,11 +12,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         private WebPageFile webPageFile;
 
         public WebPageItem(UpgradeContext context, IEnvDTEProjectItem projectItem)
-            : base(context)
+            : base(context, Engine.FileType.WebPage, projectItem)
         {
-            this.FileType = Engine.FileType.WebPage;
-            this.FileName = projectItem.Files[0];
-            this.ItemName = projectItem.Name;
         }
 
         protected override bool AnalyzeInternal()
