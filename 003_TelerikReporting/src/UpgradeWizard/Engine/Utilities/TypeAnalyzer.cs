@@ -27,6 +27,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 }
             }
 
+            // The analyzer only records names, so a type that does not load is no error (Mono's
+            // ResX reader asks with throwOnError set).
             return Type.GetType(nonGenericTypeName, false, ignoreCase);
         }
     }
