@@ -222,7 +222,7 @@ namespace VisualStudioStandIn
                 string parent = Path.GetDirectoryName(relative).Replace('\\', '/');
                 this.EnsureFolder(parent, folder, project, folders).Add(this.CreateFileItem(Path.Combine(folder, relative), project));
             }
-            return StandIn.Create<ProjectItems>(this.ItemCollection(root, folder, project));
+            return StandIn.Create<ProjectItems>(this.ItemCollection(root, project));
         }
 
         private List<object> EnsureFolder(string relative, string projectFolder, Project project, Dictionary<string, List<object>> folders)
@@ -234,7 +234,7 @@ namespace VisualStudioStandIn
                 folders[relative] = list;
                 string parent = Path.GetDirectoryName(relative).Replace('\\', '/');
                 string path = Path.Combine(projectFolder, relative) + Path.DirectorySeparatorChar;
-                this.EnsureFolder(parent, projectFolder, project, folders).Add(this.CreateItem(Path.GetFileName(relative), PhysicalFolderKind, path, project, StandIn.Create<ProjectItems>(this.ItemCollection(list, path, project))));
+                this.EnsureFolder(parent, projectFolder, project, folders).Add(this.CreateItem(Path.GetFileName(relative), PhysicalFolderKind, path, project, StandIn.Create<ProjectItems>(this.ItemCollection(list, project))));
             }
             return list;
         }
@@ -252,10 +252,10 @@ namespace VisualStudioStandIn
             {
                 items.Add(this.CreateFileItem(file, project));
             }
-            return StandIn.Create<ProjectItems>(this.ItemCollection(items, folder, project));
+            return StandIn.Create<ProjectItems>(this.ItemCollection(items, project));
         }
 
-        private Members ItemCollection(List<object> items, string folder, Project project)
+        private Members ItemCollection(List<object> items, Project project)
         {
             Members members = Collection(items);
             members["AddFromFile"] = a =>
@@ -316,8 +316,9 @@ namespace VisualStudioStandIn
                         .ToList());
                     references["AddFromFile"] = b =>
                     {
+                        string file = new Uri((string)b[0]).LocalPath;
                         Directory.CreateDirectory(bin);
-                        File.Copy(new Uri((string)b[0]).LocalPath, Path.Combine(bin, Path.GetFileName(new Uri((string)b[0]).LocalPath)), true);
+                        File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
                         return null;
                     };
                     return StandIn.Create<VsWebSite.AssemblyReferences>(references);

@@ -3,7 +3,6 @@ namespace Telerik.Reporting.VsX.Tracking.Helpers
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using System.Text.RegularExpressions;
     using Telerik.Reporting.Vs.Common;
 
     /// <summary>
@@ -19,8 +18,7 @@ namespace Telerik.Reporting.VsX.Tracking.Helpers
                 : new List<string>();
             return new ProductList()
                 .SelectMany(product => product.Components)
-                .Where(component => component.Items.Any(item => item.FileNamePattern.Length > 0
-                    && files.Any(file => Regex.IsMatch(file, item.FileNamePattern, RegexOptions.IgnoreCase))))
+                .Where(component => component.Items.Any(item => files.Any(item.MatchesFileName)))
                 .GroupBy(component => component.Id)
                 .Select(versions => versions.Last())
                 .ToList();

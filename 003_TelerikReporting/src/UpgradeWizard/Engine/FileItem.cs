@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Telerik.Reporting.UpgradeWizard.Engine.Interfaces;
 using Telerik.Reporting.Vs.Common;
 
@@ -37,8 +36,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             this.item = this.Products
                 .SelectMany(product => product.Components)
                 .SelectMany(component => component.Items)
-                .FirstOrDefault(candidate => candidate.FileNamePattern.Length > 0
-                    && Regex.IsMatch(name, candidate.FileNamePattern, RegexOptions.IgnoreCase)
+                .FirstOrDefault(candidate => candidate.MatchesFileName(name)
                     && checksumService != null
                     && checksumService.IsValid(this.FileName, candidate));
             return this.item != null;

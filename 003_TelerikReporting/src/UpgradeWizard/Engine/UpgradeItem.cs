@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 using EnvDTE;
 using Telerik.Reporting.UpgradeWizard.Engine.Interfaces;
@@ -590,11 +593,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         /// <summary>
         /// The name when it is a versioned assembly name of a product; otherwise null.
         /// </summary>
-        protected System.Reflection.AssemblyName GetProductAssembly(string assemblyName)
+        protected AssemblyName GetProductAssembly(string assemblyName)
         {
             try
             {
-                var name = new System.Reflection.AssemblyName(assemblyName);
+                var name = new AssemblyName(assemblyName);
                 return name.Version != null && this.Products.ContainsAssembly(name) ? name : null;
             }
             catch (Exception)
@@ -606,9 +609,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         /// <summary>
         /// Takes the version of the first name that is a product assembly; false when none is.
         /// </summary>
-        protected bool TakeProductVersion(System.Collections.Generic.IEnumerable<string> assemblyNames)
+        protected bool TakeProductVersion(IEnumerable<string> assemblyNames)
         {
-            var productAssembly = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(assemblyNames, this.GetProductAssembly), name => name != null);
+            var productAssembly = assemblyNames.Select(this.GetProductAssembly).FirstOrDefault(name => name != null);
             this.version = productAssembly == null ? null : productAssembly.Version;
             return productAssembly != null;
         }
@@ -617,9 +620,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         /// Replaces each entry that names a product assembly by one entry for each assembly that
         /// the mapping gives for it; an entry already there is not added twice.
         /// </summary>
-        protected void ReplaceProductAssemblies<T>(System.Collections.Generic.ICollection<T> entries, Func<T, string> assemblyName, Func<T, System.Reflection.AssemblyName, T> replace, Mapping mapping)
+        protected void ReplaceProductAssemblies<T>(ICollection<T> entries, Func<T, string> assemblyName, Func<T, AssemblyName, T> replace, Mapping mapping)
         {
-            foreach (T entry in System.Linq.Enumerable.ToList(entries))
+            foreach (T entry in entries.ToList())
             {
                 var productAssembly = this.GetProductAssembly(assemblyName(entry));
                 if (productAssembly == null)
@@ -627,7 +630,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
                     continue;
                 }
                 entries.Remove(entry);
-                foreach (System.Reflection.AssemblyName newName in mapping.ResolveAssembly(productAssembly) ?? new Assemblies())
+                foreach (AssemblyName newName in mapping.ResolveAssembly(productAssembly) ?? new Assemblies())
                 {
                     T newEntry = replace(entry, newName);
                     if (!entries.Contains(newEntry))

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace Telerik.Reporting.Vs.Common
 {
@@ -42,6 +43,15 @@ namespace Telerik.Reporting.Vs.Common
         public string Checksum
         {
             get { return GetValue("checksum"); }
+        }
+
+        /// <summary>
+        /// True when the file name matches the item's file name pattern, a regular expression
+        /// that ignores case; an item without a pattern matches no file.
+        /// </summary>
+        public bool MatchesFileName(string fileName)
+        {
+            return this.FileNamePattern.Length > 0 && Regex.IsMatch(fileName, this.FileNamePattern, RegexOptions.IgnoreCase);
         }
 
         /// <summary>
