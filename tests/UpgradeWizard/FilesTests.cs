@@ -61,7 +61,7 @@ namespace Tests.UpgradeWizard
         [Fact]
         public void BinaryFolderReadsItsAssembliesAndCopiesNewOnes()
         {
-            string bin = Copy("WebSite/bin");
+            string bin = Copy("Sites/WebSite/bin");
             var folder = new BinaryFolder(bin);
             Assert.Equal(new[] { "Telerik.OpenAccess", "Telerik.Reporting" }, folder.AssemblyNames.Select(a => a.Name).OrderBy(n => n));
 

@@ -31,8 +31,8 @@ namespace Tests.UpgradeWizard
             Assert.Equal(new[] { false, false }, UpgradeRequired(folder =>
             {
                 Replace(Path.Combine(folder, "WebApp", "WebApp.csproj"), "Version=10.0.0.0", "Version=12.0.18.416");
-                Replace(Path.Combine(folder, "WebSite", "web.config"), "Telerik.OpenAccess, Version=10.0.0.0", "Telerik.Reporting.Cache.Database, Version=12.0.18.416");
-                string bin = Path.Combine(folder, "WebSite", "bin");
+                Replace(Path.Combine(folder, "Sites", "WebSite", "web.config"), "Telerik.OpenAccess, Version=10.0.0.0", "Telerik.Reporting.Cache.Database, Version=12.0.18.416");
+                string bin = Path.Combine(folder, "Sites", "WebSite", "bin");
                 Directory.Delete(bin, true);
                 Directory.CreateDirectory(bin);
                 foreach (string file in Directory.GetFiles(Path.Combine(TestProducts.InstallFolder, "bin")))
@@ -44,8 +44,8 @@ namespace Tests.UpgradeWizard
             Assert.Equal(new[] { false, false }, UpgradeRequired(folder =>
             {
                 Replace(Path.Combine(folder, "WebApp", "WebApp.csproj"), "<Reference Include=\"Telerik.Reporting", "<Reference Include=\"Other");
-                Replace(Path.Combine(folder, "WebSite", "web.config"), "Telerik.OpenAccess", "Other");
-                Directory.Delete(Path.Combine(folder, "WebSite", "bin"), true);
+                Replace(Path.Combine(folder, "Sites", "WebSite", "web.config"), "Telerik.OpenAccess", "Other");
+                Directory.Delete(Path.Combine(folder, "Sites", "WebSite", "bin"), true);
             }));
         }
     }

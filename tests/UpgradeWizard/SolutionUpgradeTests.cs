@@ -26,6 +26,7 @@ namespace Tests.UpgradeWizard
             this.context.AddService(typeof(ILoggerService), this.logger);
             this.context.AddService(typeof(IChecksumValidaionService), new ChecksumValidationService(this.context));
             this.solution = new SolutionItem(this.context, dte.Solution);
+            this.context.Solution = this.solution;
         }
 
         string Read(string relativePath)
@@ -49,6 +50,20 @@ namespace Tests.UpgradeWizard
                 + "ProjectItem(BinaryReferencesItem ConfigItem)",
                 string.Join(" ", this.solution.Items.Select(Kinds)));
             Assert.All(this.solution.Items, item => Assert.Equal(new Version(TestProducts.OldVersion), item.Version));
+        }
+
+        [Fact]
+        public void AProjectWhoseBackupFailedIsNotRestoredOverItsFiles()
+        {
+            string[] files = Directory.GetFiles(this.folder, "*", SearchOption.AllDirectories);
+            Assert.True(this.solution.IsForUpgrade);
+            this.context.BackupPath = this.solutionFile;
+            this.context.AddService(typeof(IBackupService), new BackupService());
+
+            Assert.False(this.solution.Backup());
+            this.solution.Restore();
+
+            Assert.Equal(files, Directory.GetFiles(this.folder, "*", SearchOption.AllDirectories));
         }
 
         [Fact]
@@ -78,9 +93,9 @@ namespace Tests.UpgradeWizard
             Assert.Contains("Service=\"Telerik.Reporting.Service, " + newReporting + "\"", Read("WebApp/Service.svc"));
             Assert.Contains("Telerik.Reporting.Orientation, " + newReporting, Read("WebApp/Report.resx"));
             Assert.Equal("/* report viewer script, release 12 */\n", Read("WebApp/Scripts/viewer.js"));
-            Assert.Contains("Telerik.Reporting.Cache.Database, Version=12.0.18.416", Read("WebSite/web.config"));
+            Assert.Contains("Telerik.Reporting.Cache.Database, Version=12.0.18.416", Read("Sites/WebSite/web.config"));
             Assert.Equal(new[] { "Telerik.Reporting.Cache.Database.dll", "Telerik.Reporting.dll" },
-                Directory.GetFiles(Path.Combine(this.folder, "WebSite", "bin")).Select(Path.GetFileName).OrderBy(n => n));
+                Directory.GetFiles(Path.Combine(this.folder, "Sites", "WebSite", "bin")).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Contains("action=\"Upgrade\"", Read("UpgradeWizardLog.xml"));
             Assert.True(File.Exists(Path.Combine(this.folder, "_UpgradeWizard_Files", "UpgradeWizardLog.xslt")));
 

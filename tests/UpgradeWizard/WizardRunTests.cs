@@ -30,6 +30,9 @@ namespace Tests.UpgradeWizard
             string installed = TestProducts.InstallFolder;
             string solution = TestProducts.CopySampleSolution();
             string folder = Path.GetDirectoryName(solution);
+            string project = Path.Combine(folder, "WebApp", "WebApp.csproj");
+            // Below the release's minimum framework: the Project page leaves it unticked.
+            File.WriteAllText(project, File.ReadAllText(project).Replace("v4.5", "v3.5"));
             var dte = new DteStandIn(solution);
             var ui = new UIServiceStandIn();
 
@@ -45,8 +48,10 @@ namespace Tests.UpgradeWizard
             }
 
             Assert.Empty(ui.Messages);
-            Assert.Contains("Telerik.Reporting, Version=12.0.18.416", File.ReadAllText(Path.Combine(folder, "WebApp", "WebApp.csproj")));
-            Assert.True(File.Exists(Path.Combine(folder, "Backup", "WebApp", "WebApp.csproj")));
+            Assert.Contains("Telerik.Reporting, Version=10.0.0.0", File.ReadAllText(project));
+            Assert.False(Directory.Exists(Path.Combine(folder, "Backup", "WebApp")));
+            Assert.Contains("Version=12.0.18.416", File.ReadAllText(Path.Combine(folder, "Sites", "WebSite", "web.config")));
+            Assert.True(File.Exists(Path.Combine(folder, "Backup", "Sites", "WebSite", "web.config")));
             Assert.Contains("action=\"Upgrade\" type=\"Success\"", File.ReadAllText(Path.Combine(folder, "UpgradeWizardLog.xml")));
             Assert.Equal(new[] { Path.Combine(folder, "UpgradeWizardLog.xml") }, dte.Navigated);
         }

@@ -18,7 +18,7 @@ namespace Tests.VsPackage
         public void SearchersFindTheReferencingProjectAndTheTrackerReportsComponents()
         {
             string solution = TestProducts.CopySampleSolution();
-            string site = Path.Combine(Path.GetDirectoryName(solution), "WebSite");
+            string site = Path.Combine(Path.GetDirectoryName(solution), "Sites", "WebSite");
             Directory.Delete(Path.Combine(site, "bin"), true);
             File.WriteAllText(Path.Combine(site, "viewer.js"), "/* any viewer */");
             var dte = new DteStandIn(solution);

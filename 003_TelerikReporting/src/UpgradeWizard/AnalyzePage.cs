@@ -71,6 +71,17 @@ namespace Telerik.Reporting.UpgradeWizard
 			get { return backgroundWorker.CancellationPending; }
 		}
 
+		/// <summary>
+		/// The solution is analysed each time the page is entered, as after going back from the
+		/// project page; the choices made for an earlier analysis are dropped.
+		/// </summary>
+		protected override void OnEnterPage(EnterPageEventArgs eventArgs)
+		{
+			base.OnEnterPage(eventArgs);
+			Context.SelectedProduct = null;
+			AnalyzePage_Load(this, eventArgs);
+		}
+
 		private void AnalyzePage_Load(object sender, EventArgs eventArgs)
 		{
 			DTE env = (DTE)Context.GetService(typeof(DTE));
@@ -117,6 +128,7 @@ namespace Telerik.Reporting.UpgradeWizard
 					loggerService.SaveLog(Context.LogFileName);
 				}
 			}
+			eventArgs.Cancel = backgroundWorker.CancellationPending;
 		}
 
 		private void backgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs eventArgs)
@@ -134,9 +146,9 @@ namespace Telerik.Reporting.UpgradeWizard
 			Context.RemoveService(typeof(IProgressService));
 			Context.RemoveService(typeof(IWorkerService));
 
-			// A result that is already set means the wizard is closing, so no message or
-			// navigation follows.
-			if (WizardForm.DialogResult == DialogResult.None)
+			// A cancelled analysis means the wizard is closing, so no message or navigation
+			// follows. The cancel question may still be open: its answer decides then.
+			if (!eventArgs.Cancelled)
 			{
 				progressBar.Style = ProgressBarStyle.Blocks;
 				progressBar.Value = progressBar.Maximum;
@@ -311,7 +323,6 @@ namespace Telerik.Reporting.UpgradeWizard
 			this.PageControls.Add(this.progressBar);
 			this.PageControls.Add(this.progressLabel);
 			this.Title = "Analyzing References";
-			this.Load += new EventHandler(this.AnalyzePage_Load);
 			this.ResumeLayout(false);
 		}
 

@@ -275,6 +275,11 @@ namespace Telerik.Reporting.UpgradeWizard
             {
                 bool isValid = TreeNodeCanBeChecked(e.Node, SelectedProduct, showWarning);
                 e.Cancel = !isValid;
+                // A node that stays unchecked raises no AfterCheck, so its item is left out here.
+                if (!isValid)
+                {
+                    (e.Node.Tag as IUpgradeItem).Selected = false;
+                }
             }
         }
 

@@ -151,7 +151,8 @@ namespace Telerik.Reporting.UpgradeWizard
         {
 
             IWorkerService worker = (IWorkerService)context.GetService(typeof(IWorkerService));
-            if (null == worker)
+            // A close that is already refused leaves the work running.
+            if (null == worker || eventArgs.Cancel)
             {
                 base.OnFormClosing(eventArgs);
             }

@@ -564,8 +564,8 @@ namespace Telerik.Reporting.WizardFramework
         }
 
         /// <summary>
-        /// Keeps track of the active page and the chain between pages. Each page's BackPage is set
-        /// when the page is reached by moving forward.
+        /// Keeps track of the active page and the chain between pages. A page's BackPage that is not
+        /// set is set when the page is reached by moving forward.
         /// </summary>
         class WizardControler
         {
@@ -707,8 +707,8 @@ namespace Telerik.Reporting.WizardFramework
                     if (null != ActivePage)
                     {
                         // The back link is recorded when moving forward, so Back retraces the path
-                        // actually taken rather than a fixed order.
-                        pageToDisplay.BackPage = ActivePage;
+                        // actually taken, unless the form has linked the page back itself.
+                        pageToDisplay.BackPage = pageToDisplay.BackPage ?? ActivePage;
                     }
 
                     ActivePage = pageToDisplay;

@@ -14,6 +14,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
     {
         private readonly IUpgradableProject project;
         private ProjectFile projectFile;
+        private bool backedUp;
 
         public ProjectItem(UpgradeContext context, IUpgradableProject project)
             : base(context)
@@ -21,6 +22,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             this.project = project;
             this.ItemName = project.Name;
             this.FileName = project.FullName;
+            // A web site's name is its folder, ending with a separator as Visual Studio writes it.
+            this.FilePath = Directory.Exists(this.FileName) ? this.FileName.TrimEnd(Path.DirectorySeparatorChar) : Path.GetDirectoryName(this.FileName);
             this.FileType = GetFileType(project.Kind);
             this.IsForBackup = true;
             this.IsForRestore = true;
@@ -53,11 +56,6 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         {
             return minimumFrameworkVersion == null
                 || (project.TargetFrameworkVersion != null && project.TargetFrameworkVersion >= minimumFrameworkVersion);
-        }
-
-        private string Folder
-        {
-            get { return Directory.Exists(this.FileName) ? this.FileName : Path.GetDirectoryName(this.FileName); }
         }
 
         protected override bool AnalyzeInternal()
@@ -94,19 +92,33 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         }
 
         /// <summary>
-        /// The backup folder holds a project outside the solution's folder under the project's
-        /// name.
+        /// The backup folder stands for the solution's folder, so a project below it keeps its
+        /// place there; a project outside it is kept under the project's name.
         /// </summary>
         protected override void BackupInternal()
         {
             var backupService = (IBackupService)this.Context.GetService(typeof(IBackupService));
-            backupService.AddMapping(this.Folder, Path.Combine(this.Context.BackupPath, this.ItemName));
-            backupService.BackupDirectory(this.Folder);
+            string solutionFolder = Path.GetDirectoryName(this.Context.Solution.FileName) + Path.DirectorySeparatorChar;
+            if (!(this.FilePath + Path.DirectorySeparatorChar).StartsWith(solutionFolder, StringComparison.OrdinalIgnoreCase))
+            {
+                backupService.AddMapping(this.FilePath, Path.Combine(this.Context.BackupPath, this.ItemName));
+            }
+            backupService.BackupDirectory(this.FilePath);
+            this.backedUp = true;
+        }
+
+        /// <summary>
+        /// A project whose backup did not finish has nothing to be restored from: neither it nor
+        /// its items are restored.
+        /// </summary>
+        public override bool Restore()
+        {
+            return !this.backedUp || base.Restore();
         }
 
         protected override void RestoreInternal()
         {
-            ((IBackupService)this.Context.GetService(typeof(IBackupService))).RestoreDirectory(this.Folder);
+            ((IBackupService)this.Context.GetService(typeof(IBackupService))).RestoreDirectory(this.FilePath);
         }
 
         private static FileType GetFileType(string kind)

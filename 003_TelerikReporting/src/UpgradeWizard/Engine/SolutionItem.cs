@@ -15,6 +15,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
         {
             this.FileType = Engine.FileType.Solution;
             this.FileName = solution.FullName;
+            this.FilePath = solution.FullName;
             this.ItemName = Path.GetFileNameWithoutExtension(solution.FullName);
             this.IsForBackup = true;
             this.IsForRestore = true;
