@@ -26,16 +26,14 @@ namespace VisualStudioStandIn
         /// <summary>Opens the solution file; null gives a DTE with no solution open.</summary>
         public DteStandIn(string solutionFile)
         {
-            this.SolutionFile = solutionFile == null ? null : Path.GetFullPath(solutionFile);
             this.Projects = new List<Project>();
-            if (this.SolutionFile != null)
+            if (solutionFile != null)
             {
-                this.ReadSolution();
+                this.Open(solutionFile);
             }
             this.Dte = StandIn.Create<DTE>(new Members
             {
                 ["get_Solution"] = a => this.Solution,
-                ["get_SourceControl"] = a => null,
                 ["get_Version"] = a => "17.0",
                 ["get_Edition"] = a => "Community",
                 ["get_Mode"] = a => vsIDEMode.vsIDEModeDesign,
@@ -48,7 +46,6 @@ namespace VisualStudioStandIn
                     ["get_DocumentEvents"] = e => StandIn.Create<DocumentEvents>(new Members
                     {
                         ["add_DocumentSaved"] = h => { this.documentSaved.Add((_dispDocumentEvents_DocumentSavedEventHandler)h[0]); return null; },
-                        ["remove_DocumentSaved"] = h => { this.documentSaved.Remove((_dispDocumentEvents_DocumentSavedEventHandler)h[0]); return null; },
                     }),
                 }),
             });
@@ -57,7 +54,6 @@ namespace VisualStudioStandIn
                 ["get_IsOpen"] = a => this.SolutionFile != null,
                 ["get_FullName"] = a => this.SolutionFile ?? string.Empty,
                 ["get_Projects"] = a => StandIn.Create<Projects>(Collection(this.Projects.Where(p => !this.nested.ContainsKey(p)).Cast<object>().ToList())),
-                ["get_DTE"] = a => this.Dte,
             });
         }
 
@@ -75,17 +71,19 @@ namespace VisualStudioStandIn
 
         private readonly Dictionary<Project, Project> nested = new Dictionary<Project, Project>();
 
+        public void Open(string solutionFile)
+        {
+            this.SolutionFile = Path.GetFullPath(solutionFile);
+            this.ReadSolution();
+        }
+
         /// <summary>Raises DocumentEvents.DocumentSaved for a file of the solution.</summary>
         public void SaveDocument(string fileName)
         {
             string fullName = Path.GetFullPath(fileName);
             ProjectItem item = this.Projects.SelectMany(p => AllItems(p.ProjectItems))
                 .First(i => i.Kind == PhysicalFileKind && string.Equals(i.get_FileNames(0), fullName, StringComparison.OrdinalIgnoreCase));
-            var document = StandIn.Create<Document>(new Members
-            {
-                ["get_FullName"] = a => fullName,
-                ["get_ProjectItem"] = a => item,
-            });
+            var document = StandIn.Create<Document>(new Members { ["get_ProjectItem"] = a => item });
             foreach (var handler in this.documentSaved.ToList())
             {
                 handler(document);
@@ -118,7 +116,7 @@ namespace VisualStudioStandIn
                 }
                 else
                 {
-                    project = this.CreateProject(kind, name, path, Path.Combine(folder, path.Replace('\\', Path.DirectorySeparatorChar)));
+                    project = this.CreateProject(kind, name, Path.Combine(folder, path.Replace('\\', Path.DirectorySeparatorChar)));
                 }
                 byGuid[guid] = project;
                 this.Projects.Add(project);
@@ -151,7 +149,7 @@ namespace VisualStudioStandIn
             });
         }
 
-        private Project CreateProject(string kind, string name, string slnPath, string path)
+        private Project CreateProject(string kind, string name, string path)
         {
             bool webSite = kind == WebSiteKind;
             string fullName = webSite ? Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar : Path.GetFullPath(path);
@@ -162,8 +160,6 @@ namespace VisualStudioStandIn
             {
                 ["get_Name"] = a => name,
                 ["get_FullName"] = a => fullName,
-                ["get_FileName"] = a => fullName,
-                ["get_UniqueName"] = a => webSite ? fullName : slnPath,
                 ["get_Kind"] = a => kind,
                 ["get_ProjectItems"] = a => items ?? (items = webSite ? this.ReadFolder(projectFolder, project) : this.ReadProjectFile(fullName, project)),
                 ["get_Properties"] = a => CreateProperties(new Dictionary<string, object>
@@ -171,9 +167,6 @@ namespace VisualStudioStandIn
                     ["FullPath"] = projectFolder,
                     ["TargetFrameworkMoniker"] = webSite ? WebSiteFramework(projectFolder) : ProjectFramework(fullName),
                 }),
-                ["get_Saved"] = a => true,
-                ["Save"] = a => null,
-                ["get_DTE"] = a => this.Dte,
                 ["get_Object"] = a => webSite ? (object)CreateWebSite(projectFolder) : CreateLanguageProject(fullName),
             };
             project = StandIn.Create<Project>(members);
@@ -222,7 +215,7 @@ namespace VisualStudioStandIn
                 string parent = Path.GetDirectoryName(relative).Replace('\\', '/');
                 this.EnsureFolder(parent, folder, project, folders).Add(this.CreateFileItem(Path.Combine(folder, relative), project));
             }
-            return StandIn.Create<ProjectItems>(this.ItemCollection(root, project));
+            return StandIn.Create<ProjectItems>(Collection(root));
         }
 
         private List<object> EnsureFolder(string relative, string projectFolder, Project project, Dictionary<string, List<object>> folders)
@@ -234,7 +227,7 @@ namespace VisualStudioStandIn
                 folders[relative] = list;
                 string parent = Path.GetDirectoryName(relative).Replace('\\', '/');
                 string path = Path.Combine(projectFolder, relative) + Path.DirectorySeparatorChar;
-                this.EnsureFolder(parent, projectFolder, project, folders).Add(this.CreateItem(Path.GetFileName(relative), PhysicalFolderKind, path, project, StandIn.Create<ProjectItems>(this.ItemCollection(list, project))));
+                this.EnsureFolder(parent, projectFolder, project, folders).Add(this.CreateItem(Path.GetFileName(relative), PhysicalFolderKind, path, project, StandIn.Create<ProjectItems>(Collection(list))));
             }
             return list;
         }
@@ -252,20 +245,7 @@ namespace VisualStudioStandIn
             {
                 items.Add(this.CreateFileItem(file, project));
             }
-            return StandIn.Create<ProjectItems>(this.ItemCollection(items, project));
-        }
-
-        private Members ItemCollection(List<object> items, Project project)
-        {
-            Members members = Collection(items);
-            members["AddFromFile"] = a =>
-            {
-                ProjectItem item = this.CreateFileItem((string)a[0], project);
-                items.Add(item);
-                return item;
-            };
-            members["get_ContainingProject"] = a => project;
-            return members;
+            return StandIn.Create<ProjectItems>(Collection(items));
         }
 
         private ProjectItem CreateFileItem(string path, Project project)
@@ -284,11 +264,6 @@ namespace VisualStudioStandIn
                 ["get_ProjectItems"] = a => children,
                 ["get_SubProject"] = a => null,
                 ["get_ContainingProject"] = a => project,
-                ["get_Properties"] = a => CreateProperties(new Dictionary<string, object> { ["FullPath"] = path }),
-                ["get_Saved"] = a => true,
-                ["Save"] = a => null,
-                ["Delete"] = a => { File.Delete(path); return null; },
-                ["get_Document"] = a => null,
             });
         }
 
@@ -309,20 +284,9 @@ namespace VisualStudioStandIn
             string bin = Path.Combine(folder, "bin");
             return StandIn.Create<VsWebSite.VSWebSite>(new Members
             {
-                ["get_References"] = a =>
-                {
-                    Members references = Collection((Directory.Exists(bin) ? Directory.GetFiles(bin, "*.dll") : new string[0])
-                        .Select(file => (object)StandIn.Create<VsWebSite.AssemblyReference>(new Members { ["get_Name"] = b => Path.GetFileNameWithoutExtension(file) }))
-                        .ToList());
-                    references["AddFromFile"] = b =>
-                    {
-                        string file = new Uri((string)b[0]).LocalPath;
-                        Directory.CreateDirectory(bin);
-                        File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
-                        return null;
-                    };
-                    return StandIn.Create<VsWebSite.AssemblyReferences>(references);
-                },
+                ["get_References"] = a => StandIn.Create<VsWebSite.AssemblyReferences>(Collection((Directory.Exists(bin) ? Directory.GetFiles(bin, "*.dll") : new string[0])
+                    .Select(file => (object)StandIn.Create<VsWebSite.AssemblyReference>(new Members { ["get_Name"] = b => Path.GetFileNameWithoutExtension(file) }))
+                    .ToList())),
             });
         }
 
@@ -337,20 +301,15 @@ namespace VisualStudioStandIn
                     {
                         throw new ArgumentException("No property " + name);
                     }
-                    return StandIn.Create<Property>(new Members { ["get_Name"] = b => name, ["get_Value"] = b => values[name] });
+                    return StandIn.Create<Property>(new Members { ["get_Value"] = b => values[name] });
                 },
             });
         }
 
-        /// <summary>A COM collection: enumerable, counted, and indexed from 1.</summary>
+        /// <summary>A COM collection, enumerated.</summary>
         private static Members Collection(List<object> items)
         {
-            return new Members
-            {
-                ["GetEnumerator"] = a => items.GetEnumerator(),
-                ["get_Count"] = a => items.Count,
-                ["Item"] = a => items[Convert.ToInt32(a[0]) - 1],
-            };
+            return new Members { ["GetEnumerator"] = a => items.GetEnumerator() };
         }
     }
 }

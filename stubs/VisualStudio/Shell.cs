@@ -7,8 +7,6 @@ namespace VisualStudioStandIn
 {
     using System;
     using System.Collections.Generic;
-    using System.ComponentModel.Design;
-    using System.IO;
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Threading;
@@ -47,8 +45,8 @@ namespace VisualStudioStandIn
         private readonly TaskScheduler mainThreadScheduler;
         private uint lastCookie;
 
-        /// <summary>Call on the main thread: it becomes the shell's UI thread.</summary>
-        public Shell(string solutionFile)
+        /// <summary>Call on the main thread: it becomes the shell's UI thread. No solution is open.</summary>
+        public Shell()
         {
             if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
             {
@@ -58,7 +56,7 @@ namespace VisualStudioStandIn
             // Each shell is a new Visual Studio: the SDK's cached context of an earlier one goes.
             typeof(ThreadHelper).GetField("_joinableTaskContextCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             this.mainThreadScheduler = TaskScheduler.FromCurrentSynchronizationContext();
-            this.Dte = new DteStandIn(solutionFile);
+            this.Dte = new DteStandIn(null);
             this.Analytics = new Analytics();
             this.UIService = new UIServiceStandIn();
 
@@ -67,9 +65,6 @@ namespace VisualStudioStandIn
                 ["GetAsyncTaskContext"] = a => this.joinableTaskContext,
                 ["GetTaskScheduler"] = a => this.Scheduler((uint)a[0]),
                 ["CreateTaskCompletionSource"] = a => this.CreateCompletionSource(),
-                ["CreateTaskCompletionSourceEx"] = a => this.CreateCompletionSource(),
-                ["CreateTask"] = a => this.Run((uint)a[0], (IVsTaskBody)a[1], new IVsTask[0]),
-                ["CreateTaskEx"] = a => this.Run((uint)a[0], (IVsTaskBody)a[2], new IVsTask[0]),
             }));
             this.Add(typeof(SVsActivityLog), StandIn.Create<IVsActivityLog>(new Members
             {
@@ -98,8 +93,6 @@ namespace VisualStudioStandIn
             this.Add(typeof(SVsUIShell), StandIn.Create<IVsUIShell>(new Members
             {
                 ["CreateToolWindow"] = a => { a[9] = this.CreateFrame(a[2], (Guid)a[4], (string)a[7]); return VSConstants.S_OK; },
-                ["FindToolWindow"] = a => { a[2] = this.FindFrame((Guid)a[1]); return VSConstants.S_OK; },
-                ["FindToolWindowEx"] = a => { a[3] = this.FindFrame((Guid)a[1]); return VSConstants.S_OK; },
             }));
             this.Add(typeof(SDTE), this.Dte.Dte);
             this.Add(typeof(EnvDTE.DTE), this.Dte.Dte);
@@ -145,8 +138,8 @@ namespace VisualStudioStandIn
         }
 
         /// <summary>
-        /// Loads the package as Visual Studio does: the asynchronous initialization, waited for
-        /// on the UI thread, then the site.
+        /// Loads the package as Visual Studio does: the site, then the asynchronous
+        /// initialization, waited for on the UI thread.
         /// </summary>
         public T LoadPackage<T>() where T : IVsPackage, new()
         {
@@ -160,13 +153,8 @@ namespace VisualStudioStandIn
                     return this.Completed(service);
                 },
             });
-            var proffer = StandIn.Create<IProfferAsyncService>(new Members
-            {
-                ["ProfferAsyncService"] = a => ++this.lastCookie,
-                ["RevokeAsyncService"] = a => null,
-                ["GetServiceProgressCallback"] = a => null,
-            });
-            var progress = StandIn.Create<IAsyncProgressCallback>(new Members { ["ReportProgress"] = a => null });
+            var proffer = StandIn.Create<IProfferAsyncService>(new Members { ["GetServiceProgressCallback"] = a => null });
+            var progress = StandIn.Create<IAsyncProgressCallback>(new Members());
             ErrorHandler.ThrowOnFailure(package.SetSite(this));
             IVsTask initialization = ((IAsyncLoadablePackageInitialize)package).Initialize(asyncServiceProvider, proffer, progress);
             this.WaitOnUIThread(() => initialization.IsCompleted);
@@ -195,11 +183,12 @@ namespace VisualStudioStandIn
         }
 
         /// <summary>
-        /// Raises the events of opening the solution: before open, each project opened, after
-        /// open, and the end of the background load.
+        /// Opens the solution as a user does in a running Visual Studio, with its events: before
+        /// open, each project opened, after open, and the end of the background load.
         /// </summary>
-        public void RaiseSolutionOpened()
+        public void OpenSolution(string solutionFile)
         {
+            this.Dte.Open(solutionFile);
             this.ForEachSink<IVsSolutionLoadEvents>(sink => sink.OnBeforeOpenSolution(this.Dte.SolutionFile));
             foreach (EnvDTE.Project project in this.Dte.Projects)
             {
@@ -247,9 +236,6 @@ namespace VisualStudioStandIn
             {
                 ["get_Task"] = a => task,
                 ["SetResult"] = a => { source.TrySetResult(a[0]); return null; },
-                ["SetCanceled"] = a => { source.TrySetCanceled(); return null; },
-                ["SetFaulted"] = a => { source.TrySetException(Marshal.GetExceptionForHR((int)a[0])); return null; },
-                ["AddDependentTask"] = a => null,
             });
         }
 
@@ -260,43 +246,18 @@ namespace VisualStudioStandIn
             return this.Wrap(source.Task);
         }
 
-        private ITaskStandIn Run(uint context, IVsTaskBody body, IVsTask[] parents)
-        {
-            ITaskStandIn task = null;
-            task = this.Wrap(Task.Factory.StartNew(() =>
-            {
-                object result;
-                body.DoWork(task, (uint)parents.Length, parents, out result);
-                return result;
-            }, CancellationToken.None, TaskCreationOptions.None, this.Scheduler(context)));
-            return task;
-        }
-
         private ITaskStandIn Wrap(Task<object> task)
         {
             ITaskStandIn wrapper = null;
             wrapper = StandIn.Create<ITaskStandIn>(new Members
             {
                 ["get_IsCompleted"] = a => task.IsCompleted,
-                ["get_IsFaulted"] = a => task.IsFaulted,
-                ["get_IsCanceled"] = a => task.IsCanceled,
                 ["GetResult"] = a => task.GetAwaiter().GetResult(),
-                ["Wait"] = a => { this.WaitOnUIThread(() => task.IsCompleted); return null; },
-                ["WaitEx"] = a => task.Wait((int)a[0]),
-                ["AbortIfCanceled"] = a => null,
-                ["get_AsyncState"] = a => null,
-                ["get_Description"] = a => string.Empty,
-                ["set_Description"] = a => null,
-                ["get_CancellationToken"] = a => CancellationToken.None,
                 ["AssociateJoinableTask"] = a => null,
-                ["add_OnBlockingWaitBegin"] = a => null,
-                ["remove_OnBlockingWaitBegin"] = a => null,
-                ["add_OnBlockingWaitEnd"] = a => null,
                 ["remove_OnBlockingWaitEnd"] = a => null,
                 ["add_OnMarkedAsBlocking"] = a => null,
                 ["remove_OnMarkedAsBlocking"] = a => null,
                 ["ContinueWith"] = a => this.ContinueWith(task, wrapper, (uint)a[0], (IVsTaskBody)a[1]),
-                ["ContinueWithEx"] = a => this.ContinueWith(task, wrapper, (uint)a[0], (IVsTaskBody)a[2]),
             });
             return wrapper;
         }
@@ -315,46 +276,25 @@ namespace VisualStudioStandIn
 
         private IFrameStandIn CreateFrame(object pane, Guid persistenceSlot, string caption)
         {
-            var frame = new ToolWindowFrame(persistenceSlot, caption, (pane as WindowPane)?.Window as Control);
+            var frame = new ToolWindowFrame(caption, (pane as WindowPane)?.Window as Control);
             this.ToolWindows[persistenceSlot] = frame;
             return frame.Frame;
-        }
-
-        private IFrameStandIn FindFrame(Guid persistenceSlot)
-        {
-            ToolWindowFrame frame;
-            return this.ToolWindows.TryGetValue(persistenceSlot, out frame) ? frame.Frame : null;
         }
     }
 
     /// <summary>
-    /// A tool window's frame: its pane's control, hosted in a plain form (Visual Studio's WPF pane
+    /// A tool window's frame: its pane's control, which the host shows (Visual Studio's WPF pane
     /// hosting can't run here).
     /// </summary>
     public class ToolWindowFrame
     {
-        private readonly Dictionary<int, object> properties = new Dictionary<int, object>();
-
-        public ToolWindowFrame(Guid persistenceSlot, string caption, Control control)
+        public ToolWindowFrame(string caption, Control control)
         {
             this.Caption = caption;
             this.Control = control;
             this.Frame = StandIn.Create<IFrameStandIn>(new Members
             {
-                ["Show"] = a => { this.Form.Show(); return VSConstants.S_OK; },
-                ["ShowNoActivate"] = a => { this.Form.Show(); return VSConstants.S_OK; },
-                ["Hide"] = a => { this.Form.Hide(); return VSConstants.S_OK; },
-                ["IsVisible"] = a => this.form != null && this.form.Visible ? VSConstants.S_OK : VSConstants.S_FALSE,
-                ["CloseFrame"] = a => { this.form?.Close(); return VSConstants.S_OK; },
-                ["SetProperty"] = a => { this.properties[(int)a[0]] = a[1]; return VSConstants.S_OK; },
-                ["GetProperty"] = a =>
-                {
-                    object value;
-                    this.properties.TryGetValue((int)a[0], out value);
-                    a[1] = value;
-                    return value == null ? VSConstants.E_NOTIMPL : VSConstants.S_OK;
-                },
-                ["SetGuidProperty"] = a => VSConstants.S_OK,
+                ["SetProperty"] = a => VSConstants.S_OK,
                 ["Advise"] = a => { a[1] = 1u; return VSConstants.S_OK; },
                 ["Unadvise"] = a => VSConstants.S_OK,
             });
@@ -365,57 +305,40 @@ namespace VisualStudioStandIn
         public string Caption { get; private set; }
 
         public Control Control { get; private set; }
-
-        private Form form;
-
-        /// <summary>The form that shows the pane's control, made when first asked for.</summary>
-        public Form Form
-        {
-            get
-            {
-                if (this.form == null)
-                {
-                    this.form = new Form { Text = this.Caption, Width = 320, Height = 240 };
-                    if (this.Control != null)
-                    {
-                        this.Control.Dock = DockStyle.Fill;
-                        this.form.Controls.Add(this.Control);
-                    }
-                }
-                return this.form;
-            }
-        }
     }
 
     /// <summary>
-    /// The shell's IUIService: messages go to the console and are kept; a question gets its
-    /// first answer; a dialog is shown.
+    /// The shell's IUIService: messages and questions are kept and shown in message boxes, whose
+    /// answer is returned; a test sets Answer to answer them itself, without a box. A dialog is
+    /// shown.
     /// </summary>
     public class UIServiceStandIn : IUIService
     {
         public List<string> Messages { get; } = new List<string>();
 
-        private DialogResult Say(string kind, string text, DialogResult answer)
+        /// <summary>Set by a test: the answer to every message and question.</summary>
+        public DialogResult? Answer { get; set; }
+
+        private DialogResult Say(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             this.Messages.Add(text);
-            Console.WriteLine(kind + ": " + text);
-            return answer;
+            return this.Answer ?? MessageBox.Show(text, caption, buttons, icon);
         }
 
-        public void ShowMessage(string message) { this.Say("Message", message, DialogResult.OK); }
+        public void ShowMessage(string message) { this.ShowMessage(message, string.Empty); }
 
-        public void ShowMessage(string message, string caption) { this.Say("Message", message, DialogResult.OK); }
+        public void ShowMessage(string message, string caption) { this.Say(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Information); }
 
         public DialogResult ShowMessage(string message, string caption, MessageBoxButtons buttons)
         {
-            return this.Say("Question", message, buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? DialogResult.Yes : DialogResult.OK);
+            return this.Say(message, caption, buttons, MessageBoxIcon.Question);
         }
 
-        public void ShowError(string message) { this.Say("Error", message, DialogResult.OK); }
+        public void ShowError(string message) { this.Say(message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error); }
 
-        public void ShowError(Exception ex) { this.Say("Error", ex.Message, DialogResult.OK); }
+        public void ShowError(Exception ex) { this.ShowError(ex.Message); }
 
-        public void ShowError(Exception ex, string message) { this.Say("Error", message, DialogResult.OK); }
+        public void ShowError(Exception ex, string message) { this.ShowError(message); }
 
         public DialogResult ShowDialog(Form form) { return form.ShowDialog(); }
 

@@ -34,7 +34,7 @@ namespace Tests.UpgradeWizard
             // Below the release's minimum framework: the Project page leaves it unticked.
             File.WriteAllText(project, File.ReadAllText(project).Replace("v4.5", "v3.5"));
             var dte = new DteStandIn(solution);
-            var ui = new UIServiceStandIn();
+            var ui = new UIServiceStandIn { Answer = DialogResult.No };
 
             using (var wizard = new UpgradeWizardForm(new Services { { typeof(EnvDTE.DTE), dte.Dte }, { typeof(IUIService), ui } }))
             {

@@ -24,10 +24,12 @@ namespace Tests.VsPackage
         public void LoadedPackageOffersItsCommandsAndWindowsAndTracksTheSolution()
         {
             string solution = TestProducts.CopySampleSolution();
-            var shell = new Shell(solution);
+            var shell = new Shell();
+            shell.UIService.Answer = System.Windows.Forms.DialogResult.OK;
 
             var package = shell.LoadPackage<Telerik.Reporting.VsX.Package>();
             shell.LeaveZombieState();
+            shell.OpenSolution(solution);
             shell.WaitOnUIThread(() => shell.Analytics.Sent.Count > 0);
 
             var commands = (OleMenuCommandService)((IServiceProvider)package).GetService(typeof(IMenuCommandService));
@@ -44,7 +46,8 @@ namespace Tests.VsPackage
         [Fact]
         public void WithoutASolutionTheSolutionCommandsHideAndTheWizardSaysSo()
         {
-            var shell = new Shell(null);
+            var shell = new Shell();
+            shell.UIService.Answer = System.Windows.Forms.DialogResult.OK;
             var package = shell.LoadPackage<Telerik.Reporting.VsX.Package>();
             var commands = (OleMenuCommandService)((IServiceProvider)package).GetService(typeof(IMenuCommandService));
 

@@ -18,7 +18,7 @@ namespace Tests.VsPackage
             StandInDetector.WriteInstance(folder, "vs17", "{\"installationName\":\"VisualStudio/17.8.3+34330.188\",\"installationPath\":\""
                 + Path.GetDirectoryName(programFolder) + "\",\"packages\":[{\"id\":\"Microsoft.VisualStudio.Component.Web\"}]}");
 
-            var info = new VisualStudioInfo(new Shell(null).Dte.Dte, new VsServicePackParser(), new StandInDetector(folder));
+            var info = new VisualStudioInfo(new Shell().Dte.Dte, new VsServicePackParser(), new StandInDetector(folder));
 
             Assert.Equal("17.0", info.Version);
             Assert.Equal("Community", info.Edition);
