@@ -3,6 +3,7 @@ namespace Tests.Configurator
     using System;
     using System.Linq;
     using System.Windows.Forms;
+    using Npgsql;
     using Telerik.Reporting.DataConnectionUI;
     using Telerik.Reporting.Tools.DatabaseCacheConfigurator;
     using Xunit;
@@ -66,6 +67,39 @@ namespace Tests.Configurator
             Assert.Null(error);
             Assert.Equal("mssql", model.BackendName);
             Assert.Contains("Initial Catalog=cache", model.ConnectionString);
+        }
+
+        [Fact]
+        public void SchemaActionKeepsTheCacheAndClearActionEmptiesIt()
+        {
+            var model = new ConfiguratorModel { BackendName = "postgresql", ConnectionString = PostgreSql };
+            Execute("DROP TABLE IF EXISTS tr_SessionState");
+
+            model.ConfigureSchema();
+            Execute("INSERT INTO tr_SessionState (Id) VALUES (@id)", "a");
+            model.ConfigureSchema();
+            Assert.Equal(1L, Execute("SELECT COUNT(*) FROM tr_SessionState"));
+
+            model.ClearCacheData();
+
+            Assert.Equal(0L, Execute("SELECT COUNT(*) FROM tr_SessionState"));
+        }
+
+        /// <summary>The test database that .ci/run starts.</summary>
+        const string PostgreSql = "Host=127.0.0.1;Username=cache;Password=cache;Database=cache";
+
+        static object Execute(string sql, string id = null)
+        {
+            using (var connection = new NpgsqlConnection(PostgreSql))
+            using (var command = new NpgsqlCommand(sql, connection))
+            {
+                connection.Open();
+                if (id != null)
+                {
+                    command.Parameters.AddWithValue("id", id);
+                }
+                return command.ExecuteScalar();
+            }
         }
     }
 }

@@ -8,6 +8,7 @@ namespace Tests.UpgradeWizard
     using Telerik.Reporting.Vs.Common;
     using Xunit;
 
+    [Collection(TestProducts.Collection)]
     public class ProductListTests
     {
         static string Names(Assemblies assemblies)

@@ -6,12 +6,13 @@ namespace Tests.UpgradeWizard
     using VisualStudioStandIn;
     using Xunit;
 
+    [Collection(TestProducts.Collection)]
     public class ProjectAnalyzerTests
     {
         /// <summary>The sample solution's web application and web site after a change to its files.</summary>
         static bool[] UpgradeRequired(System.Action<string> change)
         {
-            string installed = TestProducts.InstallFolder;
+            _ = TestProducts.InstallFolder;
             string solution = TestProducts.CopySampleSolution();
             change(Path.GetDirectoryName(solution));
             var analyzer = new ProjectAnalyzer();

@@ -9,6 +9,7 @@ namespace Tests.UpgradeWizard
     using VisualStudioStandIn;
     using Xunit;
 
+    [Collection(TestProducts.Collection)]
     public class SolutionUpgradeTests
     {
         readonly string solutionFile = TestProducts.CopySampleSolution();

@@ -10,6 +10,7 @@ namespace Tests.UpgradeWizard
     using VisualStudioStandIn;
     using Xunit;
 
+    [Collection(TestProducts.Collection)]
     public class WizardRunTests
     {
         static void NextUntil(Form wizard, string button, string page)
@@ -27,7 +28,7 @@ namespace Tests.UpgradeWizard
         [Fact]
         public void WizardWalkedPageByPageUpgradesTheSampleSolution()
         {
-            string installed = TestProducts.InstallFolder;
+            _ = TestProducts.InstallFolder;
             string solution = TestProducts.CopySampleSolution();
             string folder = Path.GetDirectoryName(solution);
             string project = Path.Combine(folder, "WebApp", "WebApp.csproj");

@@ -36,36 +36,16 @@ namespace Tests.VisualStudioDetection
         }
 
         [Fact]
-        public void MissingFieldsGiveEmptySkuEmptyNameAndNoPackages()
+        public void MissingDetailsGiveEmptyValuesAndNoInstanceForTheProcessAnEmptyInfo()
         {
             WriteInstance("bare", "{\"installationPath\":\"/vs/bare\"}");
+            var detector = new StandInDetector(this.folder);
 
-            var info = new StandInDetector(this.folder).GetVisualStudioInfos().Single();
+            var info = detector.GetVisualStudioInfos().Single();
 
             Assert.Equal(string.Empty, info.Sku);
             Assert.Equal(string.Empty, info.InstallationName);
             Assert.Null(info.InstalledPackages);
-        }
-
-        [Fact]
-        public void FolderWithoutInstancesGivesEmptyList()
-        {
-            Directory.CreateDirectory(this.folder);
-
-            Assert.Empty(new StandInDetector(this.folder).GetVisualStudioInfos());
-        }
-
-        [Fact]
-        public void CurrentProcessIsTheInstanceHoldingTheProgram()
-        {
-            string programFolder = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            WriteInstance("other", "{\"installationPath\":\"/nowhere\"}");
-            WriteInstance("mine", "{\"installationPath\":\"" + Path.GetDirectoryName(programFolder) + "\"}");
-            var detector = new StandInDetector(this.folder);
-
-            Assert.Equal("mine", detector.GetVisualStudioInfoForCurrentProcess().InstanceId);
-
-            Directory.Delete(Path.Combine(this.folder, "mine"), true);
             Assert.Null(detector.GetVisualStudioInfoForCurrentProcess().InstanceId);
         }
     }

@@ -2,66 +2,64 @@ namespace Tests.VsPackage
 {
     using System;
     using System.IO;
+    using System.ComponentModel.Design;
+    using Microsoft.VisualStudio.Shell;
     using Newtonsoft.Json.Linq;
-    using Telerik.Reporting.Vs.Common.CodingAssistants;
+    using Tests.UpgradeWizard;
     using VisualStudioStandIn;
     using Xunit;
 
+    /// <summary>The package's MCP server and Copilot instructions commands, as a user runs them.</summary>
+    [Collection(TestProducts.Collection)]
     public class CodingAssistantsTests
     {
-        readonly string folder = Path.Combine(Path.GetTempPath(), "assistants-" + Guid.NewGuid().ToString("N"));
-        readonly ReportingMCPServerConfigurationManager manager;
+        readonly string folder;
+        readonly OleMenuCommandService commands;
 
         public CodingAssistantsTests()
         {
-            Directory.CreateDirectory(this.folder);
-            File.WriteAllText(Path.Combine(this.folder, "App.sln"), "Microsoft Visual Studio Solution File, Format Version 12.00\n");
-            this.manager = new ReportingMCPServerConfigurationManager(new DteStandIn(Path.Combine(this.folder, "App.sln")).Solution, new Services());
+            string solution = TestProducts.CopySampleSolution();
+            this.folder = Path.GetDirectoryName(solution);
+            this.commands = PackageTests.Start(new Shell(), solution);
         }
 
-        static void AssertServerWrittenOnceKeepingOthers(string path, Action configure)
+        void Run(int command)
         {
+            PackageTests.Command(this.commands, command).Invoke();
+        }
+
+        [Fact]
+        public void McpServerIsWrittenOnceKeepingOtherServersBesideTheSolutionAndInTheUsersProfile()
+        {
+            string path = Path.Combine(this.folder, ".mcp.json");
             File.WriteAllText(path, "{ \"inputs\": [], \"servers\": { \"other\": { \"type\": \"http\", \"url\": \"http://localhost:1/\" } } }");
 
-            configure();
+            this.Run(262);
             string first = File.ReadAllText(path);
-            configure();
+            this.Run(262);
 
             Assert.Equal(first, File.ReadAllText(path));
             JObject configuration = JObject.Parse(first);
             Assert.NotNull(configuration["inputs"]);
             Assert.Equal("http://localhost:1/", (string)configuration["servers"]["other"]["url"]);
-            Assert.Equal("stdio", (string)configuration["servers"]["reporting"]["type"]);
-        }
+            Assert.Equal("reporting-mcp-server", (string)configuration["servers"]["reporting"]["command"]);
 
-        [Fact]
-        public void SolutionServerIsWrittenBesideTheSolution()
-        {
-            string path = Path.Combine(this.folder, ".mcp.json");
-            this.manager.ConfigureMCPServerForSolution();
-            Assert.Equal("reporting-mcp-server", (string)JObject.Parse(File.ReadAllText(path))["servers"]["reporting"]["command"]);
-
-            AssertServerWrittenOnceKeepingOthers(path, this.manager.ConfigureMCPServerForSolution);
-        }
-
-        [Fact]
-        public void GlobalServerIsWrittenInTheUsersProfile()
-        {
-            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".mcp.json");
-            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
+            string global = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".mcp.json");
+            string saved = File.Exists(global) ? File.ReadAllText(global) : null;
             try
             {
-                AssertServerWrittenOnceKeepingOthers(path, this.manager.ConfigureMCPServerGlobally);
+                this.Run(263);
+                Assert.Equal("stdio", (string)JObject.Parse(File.ReadAllText(global))["servers"]["reporting"]["type"]);
             }
             finally
             {
                 if (saved == null)
                 {
-                    File.Delete(path);
+                    File.Delete(global);
                 }
                 else
                 {
-                    File.WriteAllText(path, saved);
+                    File.WriteAllText(global, saved);
                 }
             }
         }
@@ -70,14 +68,14 @@ namespace Tests.VsPackage
         public void CopilotInstructionsSectionIsAddedOnceKeepingOtherText()
         {
             string path = Path.Combine(this.folder, ".github", "copilot-instructions.md");
-            this.manager.UpdateCopilotInstructions();
+            this.Run(264);
             string alone = File.ReadAllText(path);
             Assert.Contains("`reporting` MCP server", alone);
 
             File.WriteAllText(path, "# Team rules\n\nUse tabs.\n\n" + alone + "\nMore rules.\n");
-            this.manager.UpdateCopilotInstructions();
+            this.Run(264);
             string mixed = File.ReadAllText(path);
-            this.manager.UpdateCopilotInstructions();
+            this.Run(264);
 
             Assert.Equal(mixed, File.ReadAllText(path));
             Assert.Equal("# Team rules\n\nUse tabs.\n\n" + alone + "\nMore rules.\n", mixed);

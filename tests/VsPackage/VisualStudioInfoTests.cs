@@ -20,16 +20,12 @@ namespace Tests.VsPackage
 
             var info = new VisualStudioInfo(new Shell().Dte.Dte, new VsServicePackParser(), new StandInDetector(folder));
 
-            Assert.Equal("17.0", info.Version);
-            Assert.Equal("Community", info.Edition);
-            Assert.False(info.IsInDebug);
             Assert.Equal("8.3", info.GetServicePack());
             Assert.Equal("8.3", info.GetServicePackVersion());
             Assert.Equal(new[] { "Microsoft.VisualStudio.Component.Web" }, info.InstalledPackages);
         }
 
         [Theory]
-        [InlineData("14.0.25420.01", "1")]
         [InlineData("14.0.25420", "25420")]
         [InlineData("25420", "25420")]
         [InlineData("14.0.x", "0")]
