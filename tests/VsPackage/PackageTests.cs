@@ -42,7 +42,11 @@ namespace Tests.VsPackage
 
         static string Statuses(OleMenuCommandService commands)
         {
-            return string.Join(" ", new[] { 260, 262, 263, 264 }.Select(id => id + (Command(commands, id).Visible && Command(commands, id).Enabled ? "" : " hidden")));
+            return string.Join(" ", new[] { 260, 262, 263, 264 }.Select(id =>
+            {
+                MenuCommand command = Command(commands, id);
+                return id + (command.Visible && command.Enabled ? "" : " hidden");
+            }));
         }
 
         [Fact]
