@@ -11,6 +11,10 @@ namespace VisualStudioDetection {
         /// "no instances" rather than an error.
         /// </summary>
         private const int REGDB_E_CLASSNOTREG = unchecked((int)0x80040154);
+        /// <summary>
+        /// HRESULT returned when no instance hosts the current process.
+        /// </summary>
+        private const int E_NOTFOUND = unchecked((int)0x80070490);
         private const string SkuDelimiterSymbol = ".";
 
         /// <summary>
@@ -49,7 +53,12 @@ namespace VisualStudioDetection {
                 return null;
             }
 
-            var instance = setupConfiguration.GetInstanceForCurrentProcess();
+            ISetupInstance instance;
+            try {
+                instance = setupConfiguration.GetInstanceForCurrentProcess();
+            } catch (COMException ex) when (ex.ErrorCode == E_NOTFOUND) {
+                instance = null;
+            }
             return this.GetVisualStudioInfo(instance);
         }
 

@@ -27,12 +27,16 @@ namespace SetupConfigurationStandIn
             return new InstanceEnumerator(this.ReadInstances());
         }
 
-        /// <summary>The instance whose installation folder holds the running program, else null.</summary>
+        /// <summary>
+        /// The instance whose installation folder holds the running program; without one it fails
+        /// with the not-found error (E_NOTFOUND), as the installer's server does.
+        /// </summary>
         public ISetupInstance GetInstanceForCurrentProcess()
         {
             string programFolder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
             return this.ReadInstances().FirstOrDefault(i => !string.IsNullOrEmpty(i.GetInstallationPath())
-                && programFolder.StartsWith(Path.GetFullPath(i.GetInstallationPath()).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase));
+                && programFolder.StartsWith(Path.GetFullPath(i.GetInstallationPath()).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                ?? throw new System.Runtime.InteropServices.COMException("No instance holds this process.", unchecked((int)0x80070490));
         }
 
         List<SetupInstance> ReadInstances()
