@@ -122,8 +122,13 @@ namespace Telerik.Reporting.VsX
             if (null != shell)
             {
                 // Tool windows are created only once the shell leaves the zombie state, in
-                // OnShellPropertyChange.
+                // OnShellPropertyChange; a package loaded after that calls it at once.
                 shell.AdviseShellPropertyChanges(this, out this.propertyChangeCookie);
+                object zombie;
+                if (shell.GetProperty((int)__VSSPROPID.VSSPROPID_Zombie, out zombie) == 0 && false.Equals(zombie))
+                {
+                    ((IVsShellPropertyEvents)this).OnShellPropertyChange((int)__VSSPROPID.VSSPROPID_Zombie, false);
+                }
             }
         }
 
@@ -306,6 +311,12 @@ namespace Telerik.Reporting.VsX
         /// </summary>
         private void DocumentEvents_DocumentSaved(Document savedDocument)
         {
+            // A file of no project, such as the solution file, has nothing to track.
+            if (savedDocument.ProjectItem == null)
+            {
+                return;
+            }
+
             var document = savedDocument.ProjectItem.ContainingProject;
 
             DTEProject dteProject = new DTEProject(this, document);

@@ -23,6 +23,7 @@ namespace Tests.VsPackage
             Assert.Equal("8.3", info.GetServicePack());
             Assert.Equal("8.3", info.GetServicePackVersion());
             Assert.Equal(new[] { "Microsoft.VisualStudio.Component.Web" }, info.InstalledPackages);
+            Assert.Equal("0", new VisualStudioInfo(new Shell().Dte.Dte, new VsServicePackParser(), new StandInDetector(folder + "-none")).GetServicePack());
         }
 
         [Theory]

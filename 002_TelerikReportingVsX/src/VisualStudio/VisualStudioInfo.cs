@@ -131,9 +131,11 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
                         string hive = string.Format("SOFTWARE\\Microsoft\\VisualStudio\\{0}_Config\\SplashInfo", this.Version);
                         string subKeyValueName = "EnvVersion";
 
-                        var subKey = this.CreateCurrentUserRegistryOperator().OpenSubKey(hive);
+                        var baseKey = this.CreateCurrentUserRegistryOperator();
+                        var subKey = baseKey.OpenSubKey(hive);
 
                         this.servicePack = this.ExtractVisualStudioServicePack(subKey, subKeyValueName);
+                        baseKey.Close();
                     }
                 });
             }
@@ -158,13 +160,18 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
         private string GetServicePackFromInstallationName()
         {
             var vsInstance = this.visualStudioDetector.GetVisualStudioInfoForCurrentProcess();
+            // Without an instance, or with the empty one for a process no instance holds, there is
+            // no service pack.
+            if (vsInstance == null || vsInstance.InstallationName == null)
+            {
+                return NoServicePack;
+            }
             return this.ExtractVisualStudioServicePack(vsInstance.InstallationName);
         }
 
         private string ExtractVisualStudioServicePack(IRegistryKey subKey, string subKeyValueName)
         {
-            // Without the key or value the result is "0"; the key is closed only on the success
-            // path.
+            // Without the key or value the result is "0"; an opened key is closed either way.
             if (subKey != null && subKey.GetValue(subKeyValueName) != null)
             {
                 var subkeyValue = subKey.GetValue(subKeyValueName).ToString();
@@ -172,6 +179,10 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
                 return vsSPparser.GetServicePack(subkeyValue);
             }
 
+            if (subKey != null)
+            {
+                subKey.Close();
+            }
             return NoServicePack;
         }
 
