@@ -77,6 +77,7 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
                 {
                     this.backendName = value;
                     OnPropertyChanged("BackendName");
+                    OnUpdateStatus();
                 }
             }
         }
