@@ -53,7 +53,7 @@ namespace Telerik.Reporting
             {
                 var parts = GetParts(value);
                 // Only the first two parts are used; text after a second separator is dropped. A
-                // value without the separator leaves Location unchanged.
+                // value without the separator clears Location.
                 if (1 < parts.Length)
                 {
                     Location = parts[0].Trim();
@@ -63,6 +63,7 @@ namespace Telerik.Reporting
                 {
                     // A value that is empty or contains only the separator leaves no parts, so
                     // this indexing throws.
+                    Location = null;
                     CultureName = parts[0].Trim();
                 }
             }

@@ -30,7 +30,7 @@ namespace VsWebSite
 
         CodeFolder Item(object index);
 
-        EnvDTE.ProjectItem Add(string pathName);
+        CodeFolder Add(string pathName);
     }
 
     public interface CodeFolder

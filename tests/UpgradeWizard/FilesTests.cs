@@ -37,5 +37,17 @@ namespace Tests.UpgradeWizard
             Assert.Equal("..\\Other\\Other.csproj", reread.ProjectReferences.Single().Include);
             Assert.DoesNotContain("Lib.csproj", File.ReadAllText(path));
         }
+
+        [Fact]
+        public void ConfigFileEditorAddsNoSecondBindingRedirect()
+        {
+            string path = Copy("WebApp/Web.config");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("</configuration>", "<runtime><assemblyBinding xmlns=\"urn:schemas-microsoft-com:asm.v1\">"
+                + "<dependentAssembly><assemblyIdentity name=\"Telerik.Reporting\" /></dependentAssembly></assemblyBinding></runtime></configuration>"));
+
+            var editor = new ConfigFileEditor(new System.ComponentModel.Design.ServiceContainer(), path);
+            editor.Load();
+            Assert.False(editor.AddBindingRedirect("Telerik.Reporting", "neutral", "a9d7983dfcc261be", "12.0.18.416"));
+        }
     }
 }

@@ -54,6 +54,17 @@ namespace Tests.UpgradeWizard
         }
 
         [Fact]
+        public void AGenericTypeNameSplitsAtTheCommaAfterItsArguments()
+        {
+            string name, assembly;
+            Telerik.Reporting.UpgradeWizard.Engine.Utilities.TypeNamesHelper.GetShortAndQualifiedName(
+                "Generic`1[[Telerik.Reporting.Report, Telerik.Reporting]], Other", out name, out assembly);
+
+            Assert.Equal("Generic`1", name);
+            Assert.Equal("Other", assembly);
+        }
+
+        [Fact]
         public void AProjectWhoseBackupFailedIsNotRestoredOverItsFiles()
         {
             string[] files = Directory.GetFiles(this.folder, "*", SearchOption.AllDirectories);

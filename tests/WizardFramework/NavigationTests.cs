@@ -2,8 +2,13 @@ namespace Tests.WizardFramework
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
+    using System.IO;
     using System.Linq;
+    using System.Resources;
+    using System.Threading;
     using System.Windows.Forms;
+    using Telerik.Reporting.Interfaces;
     using Telerik.Reporting.UpgradeWizard;
     using Telerik.Reporting.WizardFramework;
     using Xunit;
@@ -100,6 +105,36 @@ namespace Tests.WizardFramework
                 Assert.Same(second, wizard.Controls.Find("second", true).SingleOrDefault());
                 Assert.Equal(new[] { "enter first", "leave first", "enter second", "leave second", "leave second", "enter last", "leave last", "enter second" }, log);
                 wizard.ForceClose(DialogResult.Cancel);
+            }
+        }
+
+        [Fact]
+        public void StringsFollowACultureChosenAfterSomeWereRead()
+        {
+            string currentDirectory = Directory.GetCurrentDirectory();
+            CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
+            string folder = Path.Combine(Path.GetTempPath(), "cultures-" + Guid.NewGuid().ToString("N"));
+            foreach (string culture in new[] { "en", "de" })
+            {
+                using (var writer = new ResXResourceWriter(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "Resources", culture)).FullName, "StringsWF")))
+                {
+                    writer.AddResource("Next", "Next " + culture);
+                }
+            }
+            try
+            {
+                Directory.SetCurrentDirectory(folder);
+                var context = new LocalizationContext { Culture = "en" };
+                Assert.Equal("Next en", context.GetString("StringsWF", "Next"));
+
+                context.Culture = "de";
+                Assert.Equal("Next de", context.GetString("StringsWF", "Next"));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(currentDirectory);
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+                Directory.Delete(folder, true);
             }
         }
 

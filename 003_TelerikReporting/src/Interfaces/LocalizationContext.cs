@@ -117,9 +117,9 @@ namespace Telerik.Reporting.Interfaces
                 if (this.AvailableUICultures.Contains(value))
                 {
                     this.culture = value;
-                    // Buckets already cached in bucketCache are not cleared here, so strings
-                    // loaded under the previous culture are still returned for resx files already
-                    // read.
+                    // Buckets cached under the previous culture are dropped, so each resx is read
+                    // again in the new one.
+                    this.bucketCache.Clear();
                     Thread.CurrentThread.CurrentUICulture = new CulturePathInfo(value).Culture;
                 }
             }

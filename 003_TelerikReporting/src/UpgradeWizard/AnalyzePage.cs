@@ -153,9 +153,9 @@ namespace Telerik.Reporting.UpgradeWizard
 				progressBar.Style = ProgressBarStyle.Blocks;
 				progressBar.Value = progressBar.Maximum;
 
-				// Checked before Error, so a scan that throws before setting Context.Solution also
-				// ends with this message rather than the exception.
-				if (Context.Solution == null)
+				// A scan that throws before setting Context.Solution ends with its exception, not
+				// with this message.
+				if (Context.Solution == null && eventArgs.Error == null)
 				{
 					ShowMessage("There are no references to upgrade in the current solution!");
 					WizardForm.ForceClose(DialogResult.Abort);

@@ -26,8 +26,8 @@ namespace Telerik.Reporting.UpgradeWizard
                 {
                     this.files = new List<string>();
 
-                    // The index is a short because get_FileNames takes one.
-                    for (short i = 0; i < this.projectItem.FileCount; i++)
+                    // The index is a short because get_FileNames takes one; file names count from 1.
+                    for (short i = 1; i <= this.projectItem.FileCount; i++)
                     {
                         this.files.Add(this.projectItem.get_FileNames(i));
                     }

@@ -71,6 +71,8 @@ namespace Telerik.Reporting.UpgradeWizard
                 var imageList = CreateImageList();
                 var solutionTreeNode = CreateTreeNode(solution);
 
+                // The list of an earlier entry is released before the new one replaces it.
+                previewTreeView.ImageList?.Dispose();
                 previewTreeView.ImageList = imageList;
                 previewTreeView.Nodes.Add(solutionTreeNode);
 

@@ -96,7 +96,13 @@ namespace Telerik.Reporting.UpgradeWizard
             base.OnEnterPage(e);
 
             projectTreeView.Nodes.Clear();
-            // Radio buttons are recreated on each entry, and only installed products get one.
+            // Radio buttons are recreated on each entry, and only installed products get one. The
+            // old ones and the image list are released, with their tooltips.
+            foreach (RadioButton oldButton in ProductRadioButtons.ToList())
+            {
+                toolTip.SetToolTip(oldButton, null);
+                oldButton.Dispose();
+            }
             versionPanel.Controls.Clear();
 
             Engine.ProductListEx engineProducts = Context.Products;
@@ -118,6 +124,7 @@ namespace Telerik.Reporting.UpgradeWizard
                 ImageList imageList = CreateImageList();
                 TreeNode rootNode = CreateRootNode(solutionItem);
 
+                projectTreeView.ImageList?.Dispose();
                 projectTreeView.ImageList = imageList;
                 projectTreeView.Nodes.Add(rootNode);
             }
@@ -214,9 +221,10 @@ namespace Telerik.Reporting.UpgradeWizard
 
         void SelectLastProduct()
         {
-            // This takes the highest version among all products, installed or not. If that product
-            // has no radio button, nothing gets selected.
+            // This takes the highest version among the installed products, which have the radio
+            // buttons.
             Product last = Context.Products
+                .Where(p => p.IsInstalled)
                 .OrderBy(p => p.Version)
                 .LastOrDefault();
 

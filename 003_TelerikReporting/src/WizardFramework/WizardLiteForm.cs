@@ -347,11 +347,14 @@ namespace Telerik.Reporting.WizardFramework
             next.Text = controler.NextButtonText;
 
             finish.Enabled = controler.CanFinishNow;
-            // On the last page Finish becomes the Enter key button. AcceptButton is not switched
-            // back to Next afterwards.
+            // On the last page Finish becomes the Enter key button, and Next again elsewhere.
             if (finish.Enabled && !controler.HasMorePages)
             {
                 AcceptButton = finish;
+            }
+            else
+            {
+                AcceptButton = next;
             }
         }
 

@@ -144,10 +144,10 @@ namespace Telerik.Reporting.Vs.Common
             this.WriteRenderExtensions(document, manager);
             this.WriteSessionProviders(document, manager);
 
-            // The file name changes only after every Write step has run. If any step throws, the
-            // object still points at the old file.
+            // The file name changes only after every Write step and the save have run. If any of
+            // them throws, the object still points at the old file.
+            document.Save(fileName);
             this.fileName = fileName;
-            document.Save(this.fileName);
         }
 
         private void ReadConfigReferences(XmlDocument document, XmlNamespaceManager manager)

@@ -115,10 +115,10 @@ namespace Telerik.Reporting.Vs.Common
                 return false;
             }
 
-            // Unprefixed XPath matches only elements with no namespace, so identities inside a
-            // namespaced assemblyBinding are not found here.
+            // The binding elements are matched by local name, so identities are found both inside
+            // an assemblyBinding in the assembly binding namespace and in one without a namespace.
             XmlNode configuration = configurationRoot.SelectSingleNode(
-                  "//runtime/assemblyBinding/dependentAssembly/assemblyIdentity[@name=" + ToXPathLiteral(assemblyName) + "]");
+                  "//runtime/*[local-name()='assemblyBinding']/*[local-name()='dependentAssembly']/*[local-name()='assemblyIdentity'][@name=" + ToXPathLiteral(assemblyName) + "]");
             return configuration != null;
         }
 
@@ -301,6 +301,10 @@ namespace Telerik.Reporting.Vs.Common
             {
                 Trace.TraceError("Can not load open configuration file.");
                 Trace.TraceError(e.ToString());
+                // The file is read from disk instead, so Save must not write over the editor's
+                // text.
+                this.startPoint = null;
+                this.endPoint = null;
             }
 
             return false;

@@ -343,14 +343,14 @@ namespace Telerik.Reporting.Vs.Common
                     return current.ProjectItem;
                 }
             }
-            return webSite.CodeFolders.Add(CodeFolderName);
+            return webSite.CodeFolders.Add(CodeFolderName).ProjectItem;
         }
         #endregion
 
         #region Public Methods
 
         /// <summary>
-        /// A VSWebSite object is counted as a web app as well, so IsWebProject covers both kinds.
+        /// A VSWebSite object is a web site, not a web app; IsWebProject covers both kinds.
         /// </summary>
         public bool IsWebAppProject
         {
@@ -358,7 +358,7 @@ namespace Telerik.Reporting.Vs.Common
             {
                 // Detect Web App
                 if (this.project.Object is VSWebSite)
-                    return true;
+                    return false;
 
                 if (IsWebSiteProject)
                 {
@@ -407,9 +407,7 @@ namespace Telerik.Reporting.Vs.Common
             {
                 case "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}": return ProjectKind.VB;
                 case "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}": return ProjectKind.CSharp;
-                // This second kind GUID is also mapped to CSharp, so IsCSharpProject is true for
-                // it too.
-                case "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}": return ProjectKind.CSharp;
+                case "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}": return ProjectKind.Cpp;
                 case "{E24C65DC-7377-472b-9ABA-BC803B73C61A}": return ProjectKind.WebSite;
             }
             return ProjectKind.Unknown;

@@ -91,8 +91,8 @@ namespace Telerik.Reporting.Vs.Common
         #region Constructors
 
         /// <summary>
-        /// Accepts only the C# and Visual Basic project kind GUIDs; any other kind, including other
-        /// CSharp-mapped kinds, throws NotSupportedException.
+        /// Accepts only the C# and Visual Basic project kind GUIDs; any other kind throws
+        /// NotSupportedException.
         /// </summary>
         public LanguageHelper(string projectKind)
         {
@@ -118,7 +118,7 @@ namespace Telerik.Reporting.Vs.Common
                         // Visual Basic statements take no terminator, so the end of line is empty.
                         this.endOfLine = string.Empty;
                         this.emptyMethodIndentSteps = 2;
-                        this.indentSteps = 0;
+                        this.indentSteps = 2;
                         break;
                     }
                 default: throw new NotSupportedException("Project kind is not supported.");

@@ -10,7 +10,7 @@ namespace Telerik.Reporting.Vs.Common
 {
     /// <summary>
     /// Wraps the NuGet Visual Studio services for the given project. Package queries are made fresh
-    /// on each access.
+    /// on each access and cover that project's packages only.
     /// </summary>
     internal class NugetManager
     {
@@ -23,7 +23,7 @@ namespace Telerik.Reporting.Vs.Common
             get
             {
                 NuGet.VisualStudio.IVsPackageInstallerServices installerServices = this.componentModel.GetService<NuGet.VisualStudio.IVsPackageInstallerServices>();
-                return installerServices.GetInstalledPackages();
+                return installerServices.GetInstalledPackages(this.project);
             }
         }
 

@@ -78,8 +78,8 @@ namespace Telerik.Reporting.Vs.Common
 
             WriteReferences(document, manager);
 
+            document.Save(fileName);
             this.fileName = fileName;
-            document.Save(this.fileName);
         }
         
         private void ReadReferences(XmlDocument document, XmlNamespaceManager manager)

@@ -32,8 +32,8 @@ namespace Telerik.Reporting.Vs.Common
         {
             bool result = true;
 
-            // The product for the given version may be null, and the checks below do not guard
-            // against that.
+            // The product for the given version may be null; the framework check then passes through
+            // its catch, and the version check has nothing to compare with.
             Product product = new ProductList().GetProduct(currentVersion);
 
             bool isFrameworkSupported = IsFrameworkSupported(product);
@@ -98,7 +98,7 @@ namespace Telerik.Reporting.Vs.Common
 
         private bool VerifyTelerikReportingVersion(Product product)
         {
-            return project.VerifyReferences(
+            return product == null || project.VerifyReferences(
                 (assemblyName) =>
                     {
                         // A reference fails only if it is one of the product's assemblies and its

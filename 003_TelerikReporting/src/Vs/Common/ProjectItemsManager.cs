@@ -26,7 +26,7 @@ namespace Telerik.Reporting.Vs.Common
             {
                 // the extension is required in itemName
                 if (String.IsNullOrEmpty(Path.GetExtension(itemName)))
-                    throw new ArgumentException("Extension is required for the name of the new project: {0}", itemName);
+                    throw new ArgumentException(String.Format("Extension is required for the name of the new project: {0}", itemName));
 
 
                 var languageHelper = new LanguageHelper(project.Kind);
@@ -34,8 +34,8 @@ namespace Telerik.Reporting.Vs.Common
                 var programLanguage = languageHelper.Language;
                 var hostVersionNumber = project.DTE.Version;
 
-                // An empty string comes back when the registry value is absent, so the template
-                // path then falls back to one relative to the current directory.
+                // An empty string comes back when the registry key or value is absent, so the
+                // template path then falls back to one relative to the current directory.
                 var vsInstallationDir = ResolveVSInstallationDirectory(hostVersionNumber);                
 
                 // The path is built from the install folder, the template folder for this host
@@ -145,7 +145,7 @@ namespace Telerik.Reporting.Vs.Common
 
             Trace.TraceInformation("Registry key for EnvironmentDirectory: {0}", dteVersion);
 
-            return (string)Registry.GetValue(keyName, "EnvironmentDirectory", string.Empty);
+            return (string)Registry.GetValue(keyName, "EnvironmentDirectory", string.Empty) ?? string.Empty;
         }
 
 
@@ -164,7 +164,7 @@ namespace Telerik.Reporting.Vs.Common
                     return true;
                 }
 
-                for (short iFile = 0; iFile < item.FileCount; ++iFile)
+                for (short iFile = 1; iFile <= item.FileCount; ++iFile)
                 {
                     string name = Path.GetFileName(item.get_FileNames(iFile));
 
@@ -188,7 +188,7 @@ namespace Telerik.Reporting.Vs.Common
         {
             foreach (ProjectItem item in projectItems)
             {
-                for (short iFile = 0; iFile < item.FileCount; ++iFile)
+                for (short iFile = 1; iFile <= item.FileCount; ++iFile)
                 {
                     string name = Path.GetFileName(item.get_FileNames(iFile));
 

@@ -101,8 +101,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 
 		/// <summary>
 		/// Every current file in the source is deleted first, so files added since the backup do
-		/// not survive. Subdirectories are not deleted, and a missing backup folder makes GetFiles
-		/// throw.
+		/// not survive. Subdirectories are not deleted. A directory that held no files has no
+		/// backup folder, and nothing is copied back into it.
 		/// </summary>
 		public void RestoreDirectory(string directoryName)
 		{
@@ -118,6 +118,10 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 			}
 
 			var backupPath = this.GetBackupPath(sourcePath);
+			if (!Directory.Exists(backupPath))
+			{
+				return;
+			}
 			var backupFiles = Directory.GetFiles(backupPath);
 			// Restore all the files bu replacing any files with the same name
 			if (backupFiles != null && backupFiles.Length > 0)

@@ -65,6 +65,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 // A single Read call is assumed to fill the whole buffer. Its return value is not
                 // checked.
                 resourceStream.Read(buffer, 0, buffer.Length);
+                resourceStream.Dispose();
 
                 //save it on the file system
                 var fileName = Path.Combine(workFolder, resourceName);

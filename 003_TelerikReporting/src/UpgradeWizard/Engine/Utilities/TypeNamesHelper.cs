@@ -34,6 +34,8 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             {
                 typeName = GetGenericTypeDeclaration(typeName);
                 typeName = typeName.Remove(typeName.IndexOf(TypeDelimiterStart));
+                // An index found in the full name does not fit the shortened one.
+                typeNameDelimiterIndex = -1;
             }
 
             int delimiterIdx = typeNameDelimiterIndex;
@@ -49,6 +51,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             if (IsGenericType(typeName))
             {
                 typeName = GetGenericTypeDeclaration(typeName);
+                typeNameDelimiterIndex = -1;
             }
 
             if (typeNameDelimiterIndex == -1)
