@@ -24,6 +24,13 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 return;
             }
 
+            // A generic name is shortened before it is split, so an index into the full name does
+            // not fit it: each part then looks for its own.
+            if (IsGenericType(typeName))
+            {
+                nameDelimiterIndex = -1;
+            }
+
             shortName = GetShortTypeName(typeName, nameDelimiterIndex);
             assemblyQualifiedName = GetAssemblyQualifiedName(typeName, nameDelimiterIndex);
         }
@@ -34,8 +41,6 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             {
                 typeName = GetGenericTypeDeclaration(typeName);
                 typeName = typeName.Remove(typeName.IndexOf(TypeDelimiterStart));
-                // An index found in the full name does not fit the shortened one.
-                typeNameDelimiterIndex = -1;
             }
 
             int delimiterIdx = typeNameDelimiterIndex;
@@ -51,7 +56,6 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             if (IsGenericType(typeName))
             {
                 typeName = GetGenericTypeDeclaration(typeName);
-                typeNameDelimiterIndex = -1;
             }
 
             if (typeNameDelimiterIndex == -1)
