@@ -13,9 +13,7 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
     {
         public static void InstallResolver()
         {
-            AppDomain currentDomain = AppDomain.CurrentDomain;
-
-            currentDomain.AssemblyResolve += OnAssemblyResolve;        
+            AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
         }
 
         static Assembly OnAssemblyResolve(Object sender, ResolveEventArgs eventArgs)

@@ -42,9 +42,9 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
             {
                 // Removes every stored session state, then saves once; with no states, nothing is
                 // removed.
-                foreach (var rs in context.SessionStates)
+                foreach (var sessionState in context.SessionStates)
                 {
-                    context.RemoveState(rs);
+                    context.RemoveState(sessionState);
                 }
                 context.SaveChanges();
             }

@@ -42,21 +42,21 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
             this.backgroundWorker = new System.ComponentModel.BackgroundWorker();
             System.Windows.Forms.Label backendLabel = new System.Windows.Forms.Label();
             System.Windows.Forms.Label connectionLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label label1 = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label handlerLabel = new System.Windows.Forms.Label();
             this.layoutPanel.SuspendLayout();
             this.SuspendLayout();
             // 
-            // label1
+            // handlerLabel
             // 
-            this.layoutPanel.SetColumnSpan(label1, 4);
-            label1.Dock = System.Windows.Forms.DockStyle.Fill;
-            label1.Location = new System.Drawing.Point(10, 10);
-            label1.Margin = new System.Windows.Forms.Padding(0);
-            label1.Name = "label1";
-            label1.Size = new System.Drawing.Size(509, 20);
-            label1.TabIndex = 0;
-            label1.Text = "Choose database usage:";
-            label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.layoutPanel.SetColumnSpan(handlerLabel, 4);
+            handlerLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+            handlerLabel.Location = new System.Drawing.Point(10, 10);
+            handlerLabel.Margin = new System.Windows.Forms.Padding(0);
+            handlerLabel.Name = "handlerLabel";
+            handlerLabel.Size = new System.Drawing.Size(509, 20);
+            handlerLabel.TabIndex = 0;
+            handlerLabel.Text = "Choose database usage:";
+            handlerLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // backendLabel
             // 
@@ -91,7 +91,7 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
             this.layoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 120F));
             this.layoutPanel.Controls.Add(this.buildConnectionButton, 0, 6);
             this.layoutPanel.Controls.Add(this.clearDataButton, 2, 9);
-            this.layoutPanel.Controls.Add(label1, 0, 0);
+            this.layoutPanel.Controls.Add(handlerLabel, 0, 0);
             this.layoutPanel.Controls.Add(this.handlerComboBox, 0, 1);
             this.layoutPanel.Controls.Add(backendLabel, 0, 2);
             this.layoutPanel.Controls.Add(this.backendComboBox, 0, 3);

@@ -125,9 +125,7 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
 
             if (eventArgs.Error != null)
             {
-                string message = eventArgs.Error.Message;
-
-                ShowMessage(message, MessageBoxIcon.Error);
+                ShowMessage(eventArgs.Error.Message, MessageBoxIcon.Error);
 
                 return;
             }

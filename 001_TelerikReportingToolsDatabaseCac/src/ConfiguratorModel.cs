@@ -29,7 +29,7 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
         BackendCollection availableBackends;
         string backendName;
         string connectionString;
-        bool configureAllowed;
+        bool actionAllowed;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -99,12 +99,12 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
 
         public bool ActionAllowed
         {
-            get { return this.configureAllowed; }
+            get { return this.actionAllowed; }
             private set
             {
-                if (this.configureAllowed != value)
+                if (this.actionAllowed != value)
                 {
-                    this.configureAllowed = value;
+                    this.actionAllowed = value;
                     OnPropertyChanged("ActionAllowed");
                 }
             }
@@ -214,8 +214,7 @@ namespace Telerik.Reporting.Tools.DatabaseCacheConfigurator
             var changed = this.PropertyChanged;
             if (changed != null)
             {
-                var args = new PropertyChangedEventArgs(propertyName);
-                changed(this, args);
+                changed(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }
