@@ -317,9 +317,9 @@ namespace Telerik.Reporting.VsX
                 return;
             }
 
-            var document = savedDocument.ProjectItem.ContainingProject;
+            var project = savedDocument.ProjectItem.ContainingProject;
 
-            DTEProject dteProject = new DTEProject(this, document);
+            DTEProject dteProject = new DTEProject(this, project);
 
             var projectSearchers = ReportingProjectSearchersFactory.Create(this.DteSolution);
 
@@ -331,12 +331,12 @@ namespace Telerik.Reporting.VsX
             {
                 WebProjectComponentSearcher componentSearcher = new WebProjectComponentSearcher();
                 FileInfo projectFile = new FileInfo(savedDocument.ProjectItem.FileNames[0]);
-                var webSitecomponents = componentSearcher.GetComponents(projectFile);
+                var webSiteComponents = componentSearcher.GetComponents(projectFile);
                 ReportingComponentUsedTracker tracker = new ReportingComponentUsedTracker(projectSearchers, this, this.Dte);
 
                 NoReferenceProjectWrap dteWebsiteProject = new NoReferenceProjectWrap(dteProject);
 
-                tracker.TrackComponentsAsync(webSitecomponents, dteWebsiteProject);
+                tracker.TrackComponentsAsync(webSiteComponents, dteWebsiteProject);
             }
 
         }

@@ -10,9 +10,9 @@ namespace Telerik.Reporting.VsX
 
         readonly Dictionary<Guid, Control> toolWindows = new Dictionary<Guid, Control>();
 
-        public ToolWindowsFrameProvider(IServiceProvider sp)
+        public ToolWindowsFrameProvider(IServiceProvider serviceProvider)
         {
-            this.serviceProvider = sp;
+            this.serviceProvider = serviceProvider;
         }
 
         void IToolWindowsFrameProvider.AddToolWindow(Guid guid, Control control)

@@ -22,7 +22,7 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
 
         private const string NoServicePack = "0";
         private readonly EnvDTE.DTE dte;
-        private readonly IVsServicePackParser vsSPparser;
+        private readonly IVsServicePackParser servicePackParser;
         private readonly IVisualStudio2017Detector visualStudioDetector;
         private string version;
         private string edition;
@@ -33,10 +33,10 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
         {
         }
 
-        public VisualStudioInfo(EnvDTE.DTE dte, IVsServicePackParser vsSPparser, IVisualStudio2017Detector visualStudioDetector)
+        public VisualStudioInfo(EnvDTE.DTE dte, IVsServicePackParser servicePackParser, IVisualStudio2017Detector visualStudioDetector)
         {
             this.dte = dte;
-            this.vsSPparser = vsSPparser;
+            this.servicePackParser = servicePackParser;
             this.visualStudioDetector = visualStudioDetector;
         }
 
@@ -128,11 +128,11 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
                         // Example: Version "14.0" reads HKCU
                         // SOFTWARE\Microsoft\VisualStudio\14.0_Config\SplashInfo in the 32-bit
                         // view.
-                        string hive = string.Format("SOFTWARE\\Microsoft\\VisualStudio\\{0}_Config\\SplashInfo", this.Version);
+                        string subKeyPath = string.Format("SOFTWARE\\Microsoft\\VisualStudio\\{0}_Config\\SplashInfo", this.Version);
                         string subKeyValueName = "EnvVersion";
 
                         var baseKey = this.CreateCurrentUserRegistryOperator();
-                        var subKey = baseKey.OpenSubKey(hive);
+                        var subKey = baseKey.OpenSubKey(subKeyPath);
 
                         this.servicePack = this.ExtractVisualStudioServicePack(subKey, subKeyValueName);
                         baseKey.Close();
@@ -176,7 +176,7 @@ namespace Telerik.Reporting.Vs.Common.VisualStudio
             {
                 var subkeyValue = subKey.GetValue(subKeyValueName).ToString();
                 subKey.Close();
-                return vsSPparser.GetServicePack(subkeyValue);
+                return servicePackParser.GetServicePack(subkeyValue);
             }
 
             if (subKey != null)
