@@ -94,19 +94,19 @@ namespace Telerik.Reporting
 
         public override bool Equals(object obj)
         {
-            var cpi = obj as CulturePathInfo;
+            var other = obj as CulturePathInfo;
 
-            if (null == cpi)
+            if (null == other)
                 return false;
 
-            if (object.ReferenceEquals(this, cpi))
+            if (object.ReferenceEquals(this, other))
                 return true;
 
             // Compared ordinally, so the same culture written in a different letter case is
             // treated as different.
             return
-                string.Equals(cpi.Location, this.Location, StringComparison.Ordinal) &&
-                string.Equals(cpi.CultureName, CultureName, StringComparison.Ordinal);
+                string.Equals(other.Location, this.Location, StringComparison.Ordinal) &&
+                string.Equals(other.CultureName, CultureName, StringComparison.Ordinal);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Telerik.Reporting.Interfaces
 			get
 			{			
 				var resourcesPath = GetResourcesPath();
-				var cs = CultureInfo.GetCultures(CultureTypes.AllCultures).Select(c => c.Name);
+				var cultureNames = CultureInfo.GetCultures(CultureTypes.AllCultures).Select(c => c.Name);
 				var availableUICultures = new List<string>();
 				if (Directory.Exists(resourcesPath))
 				{
@@ -27,10 +27,10 @@ namespace Telerik.Reporting.Interfaces
 						var directoryName = Path.GetFileName(directory);
 						// A folder counts only when its name exactly matches a known culture name,
 						// compared case-sensitively. Other folders are skipped.
-						var matchingCultre = cs.FirstOrDefault(c => c == directoryName);
-						if (matchingCultre != null)
+						var matchingCulture = cultureNames.FirstOrDefault(c => c == directoryName);
+						if (matchingCulture != null)
 						{
-							availableUICultures.Add(matchingCultre);
+							availableUICultures.Add(matchingCulture);
 						}
 					}
 				}

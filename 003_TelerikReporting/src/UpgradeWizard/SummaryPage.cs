@@ -46,11 +46,11 @@ namespace Telerik.Reporting.UpgradeWizard
             SolutionItem solution = Context.Solution;
             if (null != solution)
             {
-                ImageList il = CreateImageList();
+                ImageList imageList = CreateImageList();
 
                 TreeNode solutionNode = CreateTreeNode(solution);
 
-                this.summaryTreeView.ImageList = il;
+                this.summaryTreeView.ImageList = imageList;
                 this.summaryTreeView.Nodes.Add(solutionNode);
 
                 // Errors take precedence, so a solution with both errors and warnings shows only

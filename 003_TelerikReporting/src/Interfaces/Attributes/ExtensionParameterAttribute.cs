@@ -69,8 +69,7 @@ namespace Telerik.Reporting.Interfaces.Attributes
                 && configValues.ContainsKey(Name)
                 && false == string.IsNullOrEmpty(configValues[Name]))
             {
-                object value = (object)configValues[Name];
-                return ConvertValueToType(value, paramType);
+                return ConvertValueToType(configValues[Name], paramType);
             }
             return null;
         }
@@ -81,7 +80,7 @@ namespace Telerik.Reporting.Interfaces.Attributes
             {
                 if (targetType.IsValueType)
                 {
-                    throw new Exception(string.Format("Cannot assign null (Nothing) value to a value type: '{0}'.", (object)targetType.Name));
+                    throw new Exception(string.Format("Cannot assign null (Nothing) value to a value type: '{0}'.", targetType.Name));
                 }
                 return null;
             }
@@ -97,7 +96,7 @@ namespace Telerik.Reporting.Interfaces.Attributes
             {
                 return converter.ConvertFrom(value);
             }
-            throw new Exception(string.Format("Cannot convert type '{0}' to type '{1}'.", (object)type.Name, (object)targetType.Name));
+            throw new Exception(string.Format("Cannot convert type '{0}' to type '{1}'.", type.Name, targetType.Name));
         }
 
         internal static void ApplyValues(IExtensionInfo extInfo, Dictionary<string, string> values)

@@ -6,7 +6,7 @@ namespace Telerik.Reporting.UpgradeWizard.Controls
 {
     public class TextBoxAutoScroll : TextBox
     {
-		private bool mShowScrollBar;
+		private bool showScrollBar;
 		
         public TextBoxAutoScroll()
         {
@@ -47,10 +47,10 @@ namespace Telerik.Reporting.UpgradeWizard.Controls
                 // Ceiling rounds the fractional measured height up, so text that nearly fills the
                 // box still counts as overflowing.
                 show = (Math.Ceiling(size.Height) >= Bounds.Height - margin);
-                if (show != mShowScrollBar)
+                if (show != showScrollBar)
                 {
-                    mShowScrollBar = show;
-                    ScrollBars = ((show == true) ? ScrollBars.Vertical : ScrollBars.None);
+                    showScrollBar = show;
+                    ScrollBars = (show ? ScrollBars.Vertical : ScrollBars.None);
                 }
             }
         }

@@ -77,12 +77,12 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
                                         // Each resolved name replaces the old directive, keeping
                                         // its other fields; duplicates are added only once, and an
                                         // assembly that resolves to nothing is just dropped.
-                                        AssemblyDirective _assemblyDirective = new AssemblyDirective(assemblyDirective);
-                                        _assemblyDirective.Name = resolvedAssemblyName.FullName;
+                                        AssemblyDirective resolvedAssemblyDirective = new AssemblyDirective(assemblyDirective);
+                                        resolvedAssemblyDirective.Name = resolvedAssemblyName.FullName;
 
-                                        if (!this.assemblyDirectives.Contains(_assemblyDirective))
+                                        if (!this.assemblyDirectives.Contains(resolvedAssemblyDirective))
                                         {
-                                            this.assemblyDirectives.Add(_assemblyDirective);
+                                            this.assemblyDirectives.Add(resolvedAssemblyDirective);
                                         }
                                     }
                                 }

@@ -102,17 +102,14 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
 
         static string ComputeChecksum(string contents, Encoding encoding)
         {
-            string checksum = "";
-
-            byte[] hash = null;
+            byte[] hash;
             using (MD5 md5 = MD5.Create())
             {
                 hash = md5.ComputeHash(encoding.GetBytes(contents));
             }
             // "9E-10-..." becomes "9E10...", 32 uppercase hex characters, the same form the
             // patterns capture.
-            checksum = BitConverter.ToString(hash).Replace("-", "").ToUpperInvariant();
-            return checksum;
+            return BitConverter.ToString(hash).Replace("-", "").ToUpperInvariant();
         }
 
         static string ReadFileContents(string path, out Encoding encoding)

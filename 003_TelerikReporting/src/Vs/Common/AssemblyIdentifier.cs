@@ -1,7 +1,5 @@
 using System;
 
-using system_Diagnostics = System.Diagnostics;
-
 namespace Telerik.Reporting.Vs.Common
 {
     /// <summary>

@@ -97,18 +97,18 @@ namespace Telerik.Reporting.Vs.Common
 
             foreach (XmlElement referenceNode in referenceNodes)
             {
-                int prevRefernceCount = this.Count;
-                int indexToremove = this.FindIndex(r =>
+                int previousReferenceCount = this.Count;
+                int indexToRemove = this.FindIndex(r =>
                     string.Compare(r.Include, referenceNode.GetAttribute("Include")) == 0 &&
                     0 == string.Compare(r.Exclude, referenceNode.GetAttribute("Exclude")));
-                if (indexToremove >= 0)
+                if (indexToRemove >= 0)
                 {
-                    this.RemoveAt(indexToremove);
+                    this.RemoveAt(indexToRemove);
                 }
 
                 // An unchanged count means no list entry matched this node, so it is dropped from
                 // the project.
-                if (this.Count == prevRefernceCount)
+                if (this.Count == previousReferenceCount)
                 {
                     itemGroupNode.RemoveChild(referenceNode);
                 }

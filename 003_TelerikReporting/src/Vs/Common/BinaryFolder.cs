@@ -47,14 +47,14 @@ namespace Telerik.Reporting.Vs.Common
         public void Save()
         {
             string[] existingFilePaths = Directory.GetFiles(this.filePath, "*.dll");
-            foreach (string f in existingFilePaths)
+            foreach (string existingFilePath in existingFilePaths)
             {
-                AssemblyName name = AssemblyName.GetAssemblyName(f);
+                AssemblyName name = AssemblyName.GetAssemblyName(existingFilePath);
                 // Deleting happens before copying, so a file whose version left the set is removed
                 // before the new one arrives.
                 if (!this.assemblyNames.Contains(name))
                 {
-                    File.Delete(f);
+                    File.Delete(existingFilePath);
                 }
             }
 

@@ -32,21 +32,21 @@ namespace Telerik.Reporting.Vs.Common
                 return;
             }
 
-            FileCodeModel fcm;
+            FileCodeModel fileCodeModel;
             // Some item kinds throw when asked for a code model; they are treated as having none,
             // and their child items are still visited.
             try
             {
-                fcm = projectItem.FileCodeModel;
+                fileCodeModel = projectItem.FileCodeModel;
             }
             catch (System.Exception)
             {
-                fcm = null;
+                fileCodeModel = null;
                 // silence
             }
-            if (fcm != null)
+            if (fileCodeModel != null)
             {
-                this.Visit(fcm.CodeElements);
+                this.Visit(fileCodeModel.CodeElements);
             }
 
             // Child items, such as dependent files under a designer item, are walked after the

@@ -15,13 +15,13 @@ namespace Telerik.Reporting.Vs.Common
         public static CodeClass GetFirstInheritor(this CodeElements elements, ITracer tracer, string baseFullName)
         {
             IEnumerable<CodeClass2> codeElements = elements.OfType<CodeClass2>();
-            foreach (CodeClass cl in codeElements)
+            foreach (CodeClass codeClass in codeElements)
             {
-                foreach (CodeElement bc in cl.Bases)
+                foreach (CodeElement baseElement in codeClass.Bases)
                 {
-                    if (String.Compare(bc.FullName, baseFullName) == 0)
+                    if (String.Compare(baseElement.FullName, baseFullName) == 0)
                     {
-                        return cl;
+                        return codeClass;
                     }
                 }
             }
@@ -35,10 +35,10 @@ namespace Telerik.Reporting.Vs.Common
         public static CodeFunction GetMethod(this CodeElements elements, ITracer tracer, string functionName)
         {
             IEnumerable<CodeFunction2> codeElements = elements.OfType<CodeFunction2>();
-            foreach (CodeFunction cf in codeElements)
+            foreach (CodeFunction codeFunction in codeElements)
             {
-                if (cf.Name.Equals(functionName, StringComparison.InvariantCultureIgnoreCase))
-                    return cf;
+                if (codeFunction.Name.Equals(functionName, StringComparison.InvariantCultureIgnoreCase))
+                    return codeFunction;
             }
 
             return null;

@@ -55,11 +55,11 @@ namespace Telerik.Reporting.Vs.Common
             {
                 if (project.References == null)
                     return false;
-                foreach (VSLangProj.Reference r in project.References)
+                foreach (VSLangProj.Reference reference in project.References)
                 {
                     // Matches on short assembly name only, so versions and public key tokens are
                     // ignored.
-                    if (r.Name == assemblyName)
+                    if (reference.Name == assemblyName)
                         return true;
                 }
                 return false;
@@ -79,22 +79,22 @@ namespace Telerik.Reporting.Vs.Common
                 // to Add.
                 if (!string.IsNullOrEmpty(assemblyName.CodeBase))
                 {
-                    VSLangProj.Reference r = project.References.Add(assemblyName.CodeBase);
-                    SetCopyLocal(r, copyLocal);
+                    VSLangProj.Reference reference = project.References.Add(assemblyName.CodeBase);
+                    SetCopyLocal(reference, copyLocal);
                 }
                 else if (!string.IsNullOrEmpty(assemblyName.FullName))
                 {
-                    VSLangProj.Reference r = project.References.Add(assemblyName.FullName);
-                    SetCopyLocal(r, copyLocal);
+                    VSLangProj.Reference reference = project.References.Add(assemblyName.FullName);
+                    SetCopyLocal(reference, copyLocal);
                 }
             }
 
-            private static void SetCopyLocal(VSLangProj.Reference r, bool copyLocal)
+            private static void SetCopyLocal(VSLangProj.Reference reference, bool copyLocal)
             {
                 // Add can return null, and then copy-local is not set.
-                if(r != null)
+                if(reference != null)
                 {
-                    r.CopyLocal = copyLocal;
+                    reference.CopyLocal = copyLocal;
                 }
             }
             #endregion
@@ -123,9 +123,9 @@ namespace Telerik.Reporting.Vs.Common
                 if (webSite.References == null)
                     return false;
 
-                foreach (VsWebSite.AssemblyReference r in webSite.References)
+                foreach (VsWebSite.AssemblyReference reference in webSite.References)
                 {
-                    if (r.Name == assemblyName)
+                    if (reference.Name == assemblyName)
                         return true;
                 }
                 return false;
@@ -145,11 +145,11 @@ namespace Telerik.Reporting.Vs.Common
                 // name; copyLocal is not applied here.
                 if (!string.IsNullOrEmpty(assemblyName.CodeBase))
                 {
-                    var r = webSite.References.AddFromFile(assemblyName.CodeBase);
+                    webSite.References.AddFromFile(assemblyName.CodeBase);
                 }
                 else if (!string.IsNullOrEmpty(assemblyName.FullName))
                 {
-                    var r = webSite.References.AddFromGAC(assemblyName.FullName);
+                    webSite.References.AddFromGAC(assemblyName.FullName);
                 }
             }
             #endregion

@@ -37,14 +37,12 @@ namespace Telerik.Reporting.Vs.Common
             {
                 if (!string.IsNullOrEmpty(reference.Include))
                 {
-                    var result = new AssemblyName(reference.Include);
-                    return result;
+                    return new AssemblyName(reference.Include);
                 }
 
                 if (!string.IsNullOrEmpty(reference.Exclude))
                 {
-                    var result = new AssemblyName(reference.Exclude);
-                    return result;
+                    return new AssemblyName(reference.Exclude);
                 }
             }
             catch(Exception error)

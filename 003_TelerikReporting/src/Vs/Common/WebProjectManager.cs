@@ -23,11 +23,11 @@ namespace Telerik.Reporting.Vs.Common
             // Any missing or incompatible assembly installs the package once and returns, skipping
             // the update check below.
             Tracer.Trace("Verify {0} package version", originPackage);
-            var actualRefferences = References;
+            var actualReferences = References;
             foreach (var assembly in packageAssemblies )
             {
-                var refference = actualRefferences.Find(assembly.Name);
-                if (refference == null || !IsReferencedVersionCompatible(assembly, refference.Version))
+                var reference = actualReferences.Find(assembly.Name);
+                if (reference == null || !IsReferencedVersionCompatible(assembly, reference.Version))
                 {
                     packageManager.InstallPackage(originPackage, packageVersion);
                     return;    

@@ -95,9 +95,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
 		/// </summary>
 		public AssemblyDirectives(IEnumerable<AssemblyDirective> assemblyDirectives)
 		{
-			foreach (AssemblyDirective ad in assemblyDirectives)
+			foreach (AssemblyDirective assemblyDirective in assemblyDirectives)
 			{
-				this.Add(new AssemblyDirective(ad));
+				this.Add(new AssemblyDirective(assemblyDirective));
 			}
 		}
 	}

@@ -136,9 +136,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
         /// </summary>
         public RegisterDirectives(IEnumerable<RegisterDirective> registerDirectives)
         {
-            foreach (RegisterDirective rd in registerDirectives)
+            foreach (RegisterDirective registerDirective in registerDirectives)
             {
-                this.Add(new RegisterDirective(rd));
+                this.Add(new RegisterDirective(registerDirective));
             }
         }
     }

@@ -60,17 +60,17 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
 
                 // Metadata and resources are enumerated separately, and both must be walked or
                 // assemblies named only in metadata would be missed.
-                var it = resourceReader.GetMetadataEnumerator();
-                while (it.MoveNext())
+                var metadataEnumerator = resourceReader.GetMetadataEnumerator();
+                while (metadataEnumerator.MoveNext())
                 {
-                    var dataNode = (ResXDataNode)it.Value;
+                    var dataNode = (ResXDataNode)metadataEnumerator.Value;
                     dataNode.GetValueTypeName(typeAnalyzer);
                 }
 
-                var itx = resourceReader.GetEnumerator();
-                while (itx.MoveNext())
+                var resourceEnumerator = resourceReader.GetEnumerator();
+                while (resourceEnumerator.MoveNext())
                 {
-                    var dataNode = (ResXDataNode)itx.Value;
+                    var dataNode = (ResXDataNode)resourceEnumerator.Value;
                     dataNode.GetValueTypeName(typeAnalyzer);
                 }
             }
@@ -104,20 +104,20 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 resourceReader.BasePath = this.basePath;
                 resourceReader.UseResXDataNodes = true;
 
-                var it = resourceReader.GetMetadataEnumerator();
-                while (it.MoveNext())
+                var metadataEnumerator = resourceReader.GetMetadataEnumerator();
+                while (metadataEnumerator.MoveNext())
                 {
-                    var dataNode = (ResXDataNode)it.Value;
+                    var dataNode = (ResXDataNode)metadataEnumerator.Value;
                     var metadataObject = dataNode.GetValue(typeResolver);
                     // Hashtable.Add throws on a duplicate name, so two metadata or two resource
                     // entries sharing a name make the save fail.
                     metadata.Add(dataNode.Name, metadataObject);
                 }
 
-                var itx = resourceReader.GetEnumerator();
-                while (itx.MoveNext())
+                var resourceEnumerator = resourceReader.GetEnumerator();
+                while (resourceEnumerator.MoveNext())
                 {
-                    var dataNode = (ResXDataNode)itx.Value;
+                    var dataNode = (ResXDataNode)resourceEnumerator.Value;
                     var resourceObject = dataNode.GetValue(typeResolver);
                     resources.Add(dataNode.Name, resourceObject);
                 }
@@ -128,14 +128,14 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             using (var resourceWriter = new ResXResourceWriter(this.fileName))
             {
                 resourceWriter.BasePath = this.basePath;
-                foreach (var v in metadata.Keys)
+                foreach (var name in metadata.Keys)
                 {
-                    resourceWriter.AddMetadata((string)v, metadata[v]);
+                    resourceWriter.AddMetadata((string)name, metadata[name]);
                 }
 
-                foreach (var v in resources.Keys)
+                foreach (var name in resources.Keys)
                 {
-                    resourceWriter.AddResource((string)v, resources[v]);
+                    resourceWriter.AddResource((string)name, resources[name]);
                 }
             }
         }

@@ -11,14 +11,14 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
         private const string TypeDelimiterStart = "[[";
         private const string TypeDelimiterEnd = "]]";
         private const string TypesDelimiter = "],[";
-        private const string TypeNamesAssemblyDelilmiter = ",";
+        private const string TypeNamesAssemblyDelimiter = ",";
 
         public static void GetShortAndQualifiedName(string typeName, out string shortName, out string assemblyQualifiedName)
         {
             shortName = null;
             assemblyQualifiedName = null;
 
-            int nameDelimiterIndex = typeName.IndexOf(TypeNamesAssemblyDelilmiter);
+            int nameDelimiterIndex = typeName.IndexOf(TypeNamesAssemblyDelimiter);
             if (nameDelimiterIndex == -1)
             {
                 return;
@@ -46,7 +46,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             int delimiterIdx = typeNameDelimiterIndex;
             if (delimiterIdx == -1)
             {
-                delimiterIdx = typeName.IndexOf(TypeNamesAssemblyDelilmiter);
+                delimiterIdx = typeName.IndexOf(TypeNamesAssemblyDelimiter);
             }
             return (delimiterIdx > -1 ? typeName.Remove(delimiterIdx) : typeName).Trim();
         }
@@ -60,7 +60,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
 
             if (typeNameDelimiterIndex == -1)
             {
-                typeNameDelimiterIndex = typeName.IndexOf(TypeNamesAssemblyDelilmiter);
+                typeNameDelimiterIndex = typeName.IndexOf(TypeNamesAssemblyDelimiter);
             }
 
             if (typeNameDelimiterIndex == -1)
@@ -68,7 +68,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 return string.Empty;
             }
 
-            string assemblyQualifiedName = typeName.Substring(typeNameDelimiterIndex + TypeNamesAssemblyDelilmiter.Length).Trim();
+            string assemblyQualifiedName = typeName.Substring(typeNameDelimiterIndex + TypeNamesAssemblyDelimiter.Length).Trim();
             // A name taken from inside generic brackets may still end with "]]", and those
             // brackets are cut off here.
             if (!assemblyQualifiedName.EndsWith(TypeDelimiterEnd))
@@ -131,9 +131,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
         public static IEnumerable<string> GetInnerTypeNames(string typeName, bool recurseInSubItems)
         {
             IEnumerable<string> typeNames = TypeNamesHelper.GetTypeNames(typeName, recurseInSubItems);
-            foreach (var v in System.Linq.Enumerable.Skip(typeNames, 1))
+            foreach (var innerTypeName in System.Linq.Enumerable.Skip(typeNames, 1))
             {
-                yield return v;
+                yield return innerTypeName;
             }
         }
 

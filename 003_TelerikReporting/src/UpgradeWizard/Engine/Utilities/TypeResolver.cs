@@ -66,11 +66,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
         /// </summary>
         private Assembly LoadAssembly(AssemblyName assemblyName)
         {
-            foreach (AssemblyName a in this.assemblyNames)
+            foreach (AssemblyName referencedAssemblyName in this.assemblyNames)
             {
-                if (a.Name == assemblyName.Name)
+                if (referencedAssemblyName.Name == assemblyName.Name)
                 {
-                    return Assembly.Load(a);
+                    return Assembly.Load(referencedAssemblyName);
                 }
             }
 
@@ -96,9 +96,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             if (TypeNamesHelper.IsGenericType(typeName))
             {
                 string genericTypeDeclaration = TypeNamesHelper.GetGenericTypeDeclaration(typeName);
-                foreach (var v in TypeNamesHelper.GetInnerTypeNames(typeName, false))
+                foreach (var innerTypeName in TypeNamesHelper.GetInnerTypeNames(typeName, false))
                 {
-                    Type innerType = this.GetType(v, false, ignoreCase);
+                    Type innerType = this.GetType(innerTypeName, false, ignoreCase);
                     // An inner type that cannot be resolved is left out of the rebuilt name.
                     if (null != innerType)
                     {
@@ -126,10 +126,10 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
 
                 if (null != assembly)
                 {
-                    Type t = assembly.GetType(name, false, ignoreCase);
-                    if (null != t)
+                    Type type = assembly.GetType(name, false, ignoreCase);
+                    if (null != type)
                     {
-                        return t;
+                        return type;
                     }
                 }
             }
@@ -137,16 +137,16 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
             {
                 // A name with no assembly part is looked up in every referenced assembly, in the
                 // order they were referenced.
-                foreach (AssemblyName v in this.assemblyNames)
+                foreach (AssemblyName referencedAssemblyName in this.assemblyNames)
                 {
-                    Assembly assembly = this.GetAssembly(v, false);
+                    Assembly assembly = this.GetAssembly(referencedAssemblyName, false);
 
                     if (null != assembly)
                     {
-                        Type t = assembly.GetType(nonGenericTypeName, false, ignoreCase);
-                        if (null != t)
+                        Type type = assembly.GetType(nonGenericTypeName, false, ignoreCase);
+                        if (null != type)
                         {
-                            return t;
+                            return type;
                         }
                     }
                 }
