@@ -391,9 +391,9 @@ namespace Telerik.Reporting.WizardFramework
         /// Runs the matching button handler only when that button is enabled, so posted messages
         /// obey the same rules as clicks.
         /// </summary>
-        private void Navigate(int dir)
+        private void Navigate(int direction)
         {
-            switch (dir)
+            switch (direction)
             {
                 case WizardLiteForm.NavigateBackward:
                     if (back.Enabled)
@@ -409,7 +409,7 @@ namespace Telerik.Reporting.WizardFramework
                     break;
                 default:
                     // Any WParam other than 1, 2 or 3 throws here, inside the message loop.
-                    throw new InvalidOperationException("Invalid navigation: " + dir);
+                    throw new InvalidOperationException("Invalid navigation: " + direction);
             }
         }
 

@@ -178,7 +178,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
             if (this.CancellationPending)
                 return false;
 
-            bool result = true; ;
+            bool result = true;
 
             foreach (IUpgradeItem item in this.Items)
             {

@@ -436,10 +436,10 @@ namespace Telerik.Reporting.Vs.Common
 
         private bool NameExist(IEnumerable elements, string name)
         {
-            foreach (CodeElement ce in elements)
+            foreach (CodeElement codeElement in elements)
             {
                 // Case-sensitive compare, so names differing only in case count as distinct.
-                if (String.CompareOrdinal(name, ce.Name) == 0)
+                if (String.CompareOrdinal(name, codeElement.Name) == 0)
                 {
                     return true;
                 }
@@ -457,21 +457,21 @@ namespace Telerik.Reporting.Vs.Common
             // sub-namespaces are not checked for clashes.
             string rootNs = this.RootNamespace;
             List<CodeType> list = new List<CodeType>();
-            CodeTypeVisitor cv = new CodeTypeVisitor(element =>
+            CodeTypeVisitor visitor = new CodeTypeVisitor(element =>
                 {
                     // Types with no namespace count as the empty namespace and match only an empty
                     // RootNamespace.
-                    string ns = string.Empty;
+                    string namespaceName = string.Empty;
                     if (element.Namespace != null)
                     {
-                        ns = element.Namespace.FullName ?? "";
+                        namespaceName = element.Namespace.FullName ?? "";
                     }
-                    if (String.CompareOrdinal(rootNs, ns) == 0)
+                    if (String.CompareOrdinal(rootNs, namespaceName) == 0)
                     {
                         list.Add(element);
                     }
                 });
-            cv.Visit(this);
+            visitor.Visit(this);
             return list;
         }
 
@@ -488,7 +488,7 @@ namespace Telerik.Reporting.Vs.Common
         {
             var list = new List<Type>();
 
-            var cv = new CodeTypeVisitor(element =>
+            var visitor = new CodeTypeVisitor(element =>
             {
                 if (element.Kind == vsCMElement.vsCMElementClass &&
                         element.get_IsDerivedFrom(filterType))
@@ -501,7 +501,7 @@ namespace Telerik.Reporting.Vs.Common
                         list.Add(type);
                 }
             });
-            cv.Visit(this);
+            visitor.Visit(this);
 
             return list;
         }

@@ -67,7 +67,7 @@ namespace Telerik.Reporting.Vs.Common
         public Type[] GetTypes(IDesignerHost host, bool recursive, TypeSearchCallback searchCallback)
         {
             var types = new List<Type>();
-            var cev = new CodeElementVisitor(delegate(CodeElement codeElement)
+            var visitor = new CodeElementVisitor(delegate(CodeElement codeElement)
             {
                 if (codeElement is CodeType)
                 {
@@ -85,7 +85,7 @@ namespace Telerik.Reporting.Vs.Common
                     }
                 }
             });
-            cev.Visit(this);
+            visitor.Visit(this);
 
             return types.ToArray();
         }

@@ -95,12 +95,11 @@ namespace Telerik.Reporting.Vs.Common
                 MappingRule mappingRule = null;
                 foreach (var existingMappingRule in mappingRules)
                 {
-                    var currentMappingRule = existingMappingRule;
                     // The lookup uses Contains, so old assemblies are matched by the equality of
                     // the assembly-name list type.
-                    if (currentMappingRule.OldAssemblies.Contains(simpleMappingRule.OldAssemblies[0]))
+                    if (existingMappingRule.OldAssemblies.Contains(simpleMappingRule.OldAssemblies[0]))
                     {
-                        mappingRule = currentMappingRule;
+                        mappingRule = existingMappingRule;
                         break;
                     }
                 }
@@ -221,18 +220,18 @@ namespace Telerik.Reporting.Vs.Common
 
             foreach (var assemblyName in this.NewProduct.Assemblies)
             {
-                var found = true;
+                var missing = true;
 
                 foreach (var rule in this.MappingRules)
                 {
                     if (rule.OldAssemblies.Contains(assemblyName))
                     {
-                        found = false;
+                        missing = false;
                         break;
                     }
                 }
 
-                if (found)
+                if (missing)
                 {
                     var mappingRule = new MappingRule();
                     mappingRule.OldAssemblies.Add(assemblyName);

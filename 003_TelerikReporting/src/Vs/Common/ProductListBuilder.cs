@@ -104,7 +104,7 @@ namespace Telerik.Reporting.Vs.Common
                 foreach (XmlElement componentElement in componentsElement)
                 {
                     Component component = new Component(product);
-                    LoadComponent(component, (XmlElement)componentElement);
+                    LoadComponent(component, componentElement);
                     product.Components.Add(component);
                 }
             }
@@ -139,11 +139,11 @@ namespace Telerik.Reporting.Vs.Common
             // The element name becomes the verb, for example "add" or "copy".
             item.Verb = itemElement.LocalName;
 
-            foreach (XmlAttribute attr in itemElement.Attributes)
+            foreach (XmlAttribute attribute in itemElement.Attributes)
             {
                 // Attribute names are taken as written, so the key lookup in Item is
                 // case-sensitive and an attribute must match its lowercase key exactly.
-                item.Add(attr.Name, attr.Value);
+                item.Add(attribute.Name, attribute.Value);
             }
         }
 

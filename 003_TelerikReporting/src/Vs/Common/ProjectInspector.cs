@@ -81,7 +81,7 @@ namespace Telerik.Reporting.Vs.Common
                 tracer.LogWarning(project.Properties == null, "Project properties are not available.");
 
                 var targetFrameworkMoniker = project.GetFrameworkMoniker();
-                if((TargetFrameworkMoniker)null != targetFrameworkMoniker)
+                if(null != targetFrameworkMoniker)
                 {
                     return (
                         Version.Parse(targetFrameworkMoniker.Version) >= product.MinimumFrameworkVersion &&

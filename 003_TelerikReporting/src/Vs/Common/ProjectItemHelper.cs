@@ -21,7 +21,6 @@ namespace Telerik.Reporting.Vs.Common
         /// </summary>
         public void AddImport(string import)
         {
-            LanguageHelper lh = this.languageHelper;
             if (this.IsImportAvailable(import))
             {
                 Tracer.Trace("Import {0} statement is already available.", import);
@@ -30,8 +29,8 @@ namespace Telerik.Reporting.Vs.Common
 
             // A null edit point means either no file code model or no top-level import; in both
             // cases nothing is inserted and an error is logged.
-            EditPoint ep = this.GetImportsEditPoint();
-            if (ep == null)
+            EditPoint editPoint = this.GetImportsEditPoint();
+            if (editPoint == null)
             {
                 Tracer.LogError("Import endpoint is not available. Import {0} statement can't added to {1}.", import, this.projectItem.Name);
                 return;
@@ -39,9 +38,9 @@ namespace Telerik.Reporting.Vs.Common
 
             // The new import goes on its own line straight after the line the edit point sits on,
             // so the added import ends up next to the existing ones.
-            ep.EndOfLine();
-            ep.Insert(Environment.NewLine);
-            ep.Insert(string.Format("{0} {1}{2}", lh.ImportKeyWord, import, lh.EndOfLine));
+            editPoint.EndOfLine();
+            editPoint.Insert(Environment.NewLine);
+            editPoint.Insert(string.Format("{0} {1}{2}", this.languageHelper.ImportKeyWord, import, this.languageHelper.EndOfLine));
 
             Tracer.Log("Import {0} statement successfully added to {1}", import, this.projectItem.Name);
         }
@@ -139,19 +138,19 @@ namespace Telerik.Reporting.Vs.Common
 
         private bool IsImportAvailable(string name)
         {
-            FileCodeModel fcm = this.projectItem.FileCodeModel;
-            if (fcm == null)
+            FileCodeModel fileCodeModel = this.projectItem.FileCodeModel;
+            if (fileCodeModel == null)
                 return false;
 
-            CodeElements elements = fcm.CodeElements;
+            CodeElements elements = fileCodeModel.CodeElements;
             // first level
-            foreach (var ns in elements.OfType<CodeImport>())
+            foreach (var codeImport in elements.OfType<CodeImport>())
             {
                 // Compared exactly and case-sensitively, so an alias or differently cased import
                 // counts as missing.
-                if (ns.Namespace.Equals(name))
+                if (codeImport.Namespace.Equals(name))
                 {
-                    Tracer.Trace("Import {0} is available", ns.Namespace);
+                    Tracer.Trace("Import {0} is available", codeImport.Namespace);
                     return true;
                 }
             }
@@ -162,21 +161,21 @@ namespace Telerik.Reporting.Vs.Common
 
         private EditPoint GetImportsEditPoint()
         {
-            EditPoint ep = null;
-            FileCodeModel fcm = this.projectItem.FileCodeModel;
-            if (fcm == null)
+            EditPoint editPoint = null;
+            FileCodeModel fileCodeModel = this.projectItem.FileCodeModel;
+            if (fileCodeModel == null)
                 return null;
 
-            CodeElements elements = fcm.CodeElements;
+            CodeElements elements = fileCodeModel.CodeElements;
             // first level
-            foreach (var ns in elements.OfType<CodeImport>())
+            foreach (var codeImport in elements.OfType<CodeImport>())
             {
                 // Each pass overwrites the previous point, so the result is the start of the last
                 // top-level import in file order.
-                ep = ns.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).CreateEditPoint();
+                editPoint = codeImport.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).CreateEditPoint();
             }
 
-            return ep;
+            return editPoint;
         }
     }
 }

@@ -77,11 +77,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 				var backupPath = this.GetBackupPath(sourcePath);
 				Directory.CreateDirectory(backupPath);
 
-				foreach (string s in files)
+				foreach (string file in files)
 				{
-					var backupFilePath = this.GetBackupPath(s);
+					var backupFilePath = this.GetBackupPath(file);
 
-					File.Copy(s, backupFilePath, true);
+					File.Copy(file, backupFilePath, true);
 				}
 			}
 
@@ -89,11 +89,11 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 			var directories = Directory.GetDirectories(sourcePath);
 			if (directories != null && directories.Length > 0)
 			{
-				foreach (var d in directories)
+				foreach (var directory in directories)
 				{
-					if (!this.sourceMappings.ContainsKey(d))
+					if (!this.sourceMappings.ContainsKey(directory))
 					{
-						this.BackupDirectory(d);
+						this.BackupDirectory(directory);
 					}
 				}
 			}			
@@ -137,9 +137,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 			var backupDirectories = Directory.GetDirectories(backupPath);
 			if (backupDirectories != null && backupDirectories.Length > 0)
 			{
-				foreach (var dir in backupDirectories)
+				foreach (var backupDirectory in backupDirectories)
 				{
-					var sourceDir = this.GetSourcePath(dir);
+					var sourceDir = this.GetSourcePath(backupDirectory);
 					this.RestoreDirectory(sourceDir);
 				}
 			}
@@ -158,9 +158,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 			// maps to C:\a\x\f.txt.
 			for (var mappedPath = filePath; !string.IsNullOrEmpty(mappedPath); mappedPath = Path.GetDirectoryName(mappedPath))
 			{
-				if (this.sourceMappings.TryGetValue(mappedPath, out var src))
+				if (this.sourceMappings.TryGetValue(mappedPath, out var sourcePath))
 				{
-					return src + filePath.Substring(mappedPath.Length);
+					return sourcePath + filePath.Substring(mappedPath.Length);
 				}
 			}
 
@@ -176,9 +176,9 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Services
 		{
 			for (var mappedPath = filePath; !string.IsNullOrEmpty(mappedPath); mappedPath = Path.GetDirectoryName(mappedPath))
 			{
-				if (this.backupMappings.TryGetValue(mappedPath, out var bck))
+				if (this.backupMappings.TryGetValue(mappedPath, out var backupPath))
 				{
-					return bck + filePath.Substring(mappedPath.Length);
+					return backupPath + filePath.Substring(mappedPath.Length);
 				}
 			}
 

@@ -73,19 +73,19 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
 
             // The end of the last directive match. With matches at 0..40 and 42..80 it is 80; with
             // no matches it stays 0 and all the content is kept as the tail.
-            int servicDirectivesEndIndex = 0;
-            foreach (Match v in matches)
+            int serviceDirectivesEndIndex = 0;
+            foreach (Match match in matches)
             {
-                servicDirectivesEndIndex = Math.Max(servicDirectivesEndIndex, v.Index + v.Length);
+                serviceDirectivesEndIndex = Math.Max(serviceDirectivesEndIndex, match.Index + match.Length);
             }
 
             // Only the text up to that end is edited, so the tail after the directives is appended
             // unchanged.
-            StringBuilder stringBuilder = new StringBuilder(serviceFileContent, 0, servicDirectivesEndIndex, 0);
+            StringBuilder stringBuilder = new StringBuilder(serviceFileContent, 0, serviceDirectivesEndIndex, 0);
             this.WriteServiceDirectives(stringBuilder, matches);
-            if (servicDirectivesEndIndex < serviceFileContent.Length)
+            if (serviceDirectivesEndIndex < serviceFileContent.Length)
             {
-                stringBuilder.Append(serviceFileContent.Substring(servicDirectivesEndIndex));
+                stringBuilder.Append(serviceFileContent.Substring(serviceDirectivesEndIndex));
             }
 
             this.fileName = fileName;
@@ -155,7 +155,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
         {
             // A copy is used so that entries can be removed as they are matched while the
             // directives held by this instance stay untouched.
-            ServiceHostDirectives servicehostDirectives = new ServiceHostDirectives(serviceHostDirectives);
+            ServiceHostDirectives remainingDirectives = new ServiceHostDirectives(serviceHostDirectives);
             // Matches are walked from last to first so that removing one leaves the indexes of the
             // earlier matches valid.
             for (int i = (matchCollection.Count - 1); i >= 0; i--)
@@ -171,7 +171,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                     {
                         ServiceHostDirective directive = new ServiceHostDirective();
 
-                        for (Int32 j = 1; j < nameGroup.Captures.Count; j++)
+                        for (int j = 1; j < nameGroup.Captures.Count; j++)
                         {
                             Capture attributeName = nameGroup.Captures[j];
                             Capture attributeValue = valueGroup.Captures[j];
@@ -184,7 +184,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                             }
                         }
 
-                        if (!servicehostDirectives.Remove(directive))
+                        if (!remainingDirectives.Remove(directive))
                         {
                             // After the directive text is removed, one following CR and then one
                             // LF are dropped so no blank line is left behind.
@@ -203,7 +203,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 }
             }
 
-            foreach (ServiceHostDirective servicehostDirective in servicehostDirectives)
+            foreach (ServiceHostDirective remainingDirective in remainingDirectives)
             {
                 // Directives are placed on new lines; when the builder is empty the first one is
                 // appended with no line break before it.
@@ -211,7 +211,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                 {
                     stringBuilder.AppendLine();
                 }
-                stringBuilder.Append(servicehostDirective);
+                stringBuilder.Append(remainingDirective);
             }
         }
     }
