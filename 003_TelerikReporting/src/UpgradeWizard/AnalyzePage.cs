@@ -84,11 +84,11 @@ namespace Telerik.Reporting.UpgradeWizard
 
 		private void AnalyzePage_Load(object sender, EventArgs eventArgs)
 		{
-			DTE env = (DTE)Context.GetService(typeof(DTE));
+			DTE dte = (DTE)Context.GetService(typeof(DTE));
 
-			if (env != null)
+			if (dte != null)
 			{
-				Solution selectedSolution = env.Solution;
+				Solution selectedSolution = dte.Solution;
 				if (selectedSolution != null && selectedSolution.IsOpen)
 				{
 					Context.LogFileName = GetLogFileName(selectedSolution);
@@ -109,11 +109,11 @@ namespace Telerik.Reporting.UpgradeWizard
 
 		private void backgroundWorker_DoWork(object sender, DoWorkEventArgs eventArgs)
 		{
-			DTE env = (DTE)Context.GetService(typeof(DTE));
+			DTE dte = (DTE)Context.GetService(typeof(DTE));
 
-			if (env != null && env.Solution != null)
+			if (dte != null && dte.Solution != null)
 			{
-				SolutionItem solutionItem = new SolutionItem(Context, env.Solution);
+				SolutionItem solutionItem = new SolutionItem(Context, dte.Solution);
 
 				if (solutionItem.IsForUpgrade)
 				{
@@ -166,9 +166,7 @@ namespace Telerik.Reporting.UpgradeWizard
 				}
 				else
 				{
-					Exception exception = eventArgs.Error;
-
-					WizardForm.ForceClose(DialogResult.Abort, exception);
+					WizardForm.ForceClose(DialogResult.Abort, eventArgs.Error);
 				}
 			}
 		}
@@ -216,9 +214,9 @@ namespace Telerik.Reporting.UpgradeWizard
 				return string.Empty;
 			}
 
-			foreach (Project curProjectItem in solution.Projects)
+			foreach (Project project in solution.Projects)
 			{
-				string projectPath = GetProjectPath(curProjectItem);
+				string projectPath = GetProjectPath(project);
 				if (!string.IsNullOrEmpty(projectPath))
 				{
 					return projectPath;
@@ -244,15 +242,15 @@ namespace Telerik.Reporting.UpgradeWizard
 				return string.Empty;
 			}
 
-			foreach (ProjectItem curProjectItem in project.ProjectItems)
+			foreach (ProjectItem projectItem in project.ProjectItems)
 			{
-				Project projectItem = curProjectItem.SubProject;
-				if (projectItem != null)
+				Project subProject = projectItem.SubProject;
+				if (subProject != null)
 				{
-					string projectItemPath = GetProjectPath(projectItem);
-					if (!string.IsNullOrEmpty(projectItemPath))
+					string subProjectPath = GetProjectPath(subProject);
+					if (!string.IsNullOrEmpty(subProjectPath))
 					{
-						return projectItemPath;
+						return subProjectPath;
 					}
 				}
 			}

@@ -64,11 +64,11 @@ namespace Telerik.Reporting.UpgradeWizard
 
 		private void BackupPage_Load(object sender, EventArgs eventArgs)
 		{
-			DTE env = (DTE)Context.GetService(typeof(DTE));
+			DTE dte = (DTE)Context.GetService(typeof(DTE));
 
-			if (env != null)
+			if (dte != null)
 			{
-				Solution selectedSolution = env.Solution;
+				Solution selectedSolution = dte.Solution;
 				if (selectedSolution != null && selectedSolution.IsOpen)
 				{
 					// Prefilled with the solution directory, or with the current directory when
@@ -173,14 +173,14 @@ namespace Telerik.Reporting.UpgradeWizard
 
 		private static string GetCurrentPath(Solution solution)
 		{
-			string logDirectory = GetSolutionPath(solution);
+			string currentPath = GetSolutionPath(solution);
 
-			if (string.IsNullOrEmpty(logDirectory))
+			if (string.IsNullOrEmpty(currentPath))
 			{
-				logDirectory = Directory.GetCurrentDirectory();
+				currentPath = Directory.GetCurrentDirectory();
 			}
 
-			return logDirectory;
+			return currentPath;
 		}
 
 		private static string GetSolutionPath(Solution solution)
@@ -195,9 +195,9 @@ namespace Telerik.Reporting.UpgradeWizard
 				return string.Empty;
 			}
 
-			foreach (Project curProjectItem in solution.Projects)
+			foreach (Project project in solution.Projects)
 			{
-				string projectPath = GetProjectPath(curProjectItem);
+				string projectPath = GetProjectPath(project);
 				if (!string.IsNullOrEmpty(projectPath))
 				{
 					return projectPath;
@@ -219,15 +219,15 @@ namespace Telerik.Reporting.UpgradeWizard
 				return string.Empty;
 			}
 
-			foreach (ProjectItem curProjectItem in project.ProjectItems)
+			foreach (ProjectItem projectItem in project.ProjectItems)
 			{
-				Project projectItem = curProjectItem.SubProject;
-				if (projectItem != null)
+				Project subProject = projectItem.SubProject;
+				if (subProject != null)
 				{
-					string projectItemPath = GetProjectPath(projectItem);
-					if (!string.IsNullOrEmpty(projectItemPath))
+					string subProjectPath = GetProjectPath(subProject);
+					if (!string.IsNullOrEmpty(subProjectPath))
 					{
-						return projectItemPath;
+						return subProjectPath;
 					}
 				}
 			}

@@ -24,8 +24,8 @@ namespace Telerik.Reporting.Vs.Common
         protected IServiceProvider Provider { get { return provider; } }
         protected XmlDocument XmlDocument { get { return xmlDocument; } }
 
-        public ConfigFileEditor(IServiceProvider provider, DTEProject pr)
-            :this(provider, ConfigFileEditor.GetWebConfigPath(pr.ProjectItems, pr.IsWebProject))
+        public ConfigFileEditor(IServiceProvider provider, DTEProject project)
+            :this(provider, ConfigFileEditor.GetWebConfigPath(project.ProjectItems, project.IsWebProject))
         {
         }
 
@@ -81,10 +81,10 @@ namespace Telerik.Reporting.Vs.Common
             string namespaceURI = assemblyBindingNode.NamespaceURI;
 
             XmlElement dependentAssemblyNode = this.CreateChildElement(assemblyBindingNode, "dependentAssembly", namespaceURI);
-            XmlElement dependentAssemblyeIdentity = this.CreateChildElement(dependentAssemblyNode, "assemblyIdentity", namespaceURI);
-            this.AddAttribute(dependentAssemblyeIdentity, "name", assemblyName);
-            this.AddAttribute(dependentAssemblyeIdentity, "culture", culture);
-            this.AddAttribute(dependentAssemblyeIdentity, "publicKeyToken", publicKeyToken);
+            XmlElement dependentAssemblyIdentity = this.CreateChildElement(dependentAssemblyNode, "assemblyIdentity", namespaceURI);
+            this.AddAttribute(dependentAssemblyIdentity, "name", assemblyName);
+            this.AddAttribute(dependentAssemblyIdentity, "culture", culture);
+            this.AddAttribute(dependentAssemblyIdentity, "publicKeyToken", publicKeyToken);
             XmlElement bindingRedirect = this.CreateChildElement(dependentAssemblyNode, "bindingRedirect", namespaceURI);
             // Covers every possible version, since each version part ranges from 0 to 65535.
             this.AddAttribute(bindingRedirect, "oldVersion", "0.0.0.0-65535.65535.65535.65535");
@@ -243,10 +243,10 @@ namespace Telerik.Reporting.Vs.Common
             target.Attributes.Append(attribute);
         }
 
-        public static string GetWebConfigPath(ProjectItems configSublings, bool isWebProject)
+        public static string GetWebConfigPath(ProjectItems configSiblings, bool isWebProject)
         {
             ProjectItem configFileProjectItem;
-            if (ProjectItemsManager.TryGetProjectItem(configSublings, ConfigFileEditor.GetConfigFileName(isWebProject), out configFileProjectItem))
+            if (ProjectItemsManager.TryGetProjectItem(configSiblings, ConfigFileEditor.GetConfigFileName(isWebProject), out configFileProjectItem))
             {
                 // Index 0 is the first of the item's file names, which is the full path.
                 return configFileProjectItem.get_FileNames(0);
@@ -282,13 +282,13 @@ namespace Telerik.Reporting.Vs.Common
                 return false;
             try
             {
-                foreach (Document documentIterator in dte.Documents)
+                foreach (Document document in dte.Documents)
                 {
                     // The path must match exactly, with case; any other spelling falls back to
                     // reading from disk.
-                    if (documentIterator.FullName == configurationPath)
+                    if (document.FullName == configurationPath)
                     {
-                        TextDocument textDocument = (TextDocument)documentIterator.Object("TextDocument");
+                        TextDocument textDocument = (TextDocument)document.Object("TextDocument");
                         this.startPoint = textDocument.CreateEditPoint(textDocument.StartPoint);
                         this.endPoint = textDocument.CreateEditPoint(textDocument.EndPoint);
                         string docText = this.startPoint.GetText(this.endPoint);

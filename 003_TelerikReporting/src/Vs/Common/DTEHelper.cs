@@ -102,12 +102,12 @@ namespace Telerik.Reporting.Vs.Common
 		/// </summary>
 		public static EnvDTE.ProjectItem FindOrAddFile(ProjectItems items, string filePath)
 		{
-			EnvDTE.ProjectItem res = FindRecursive(items, filePath);
-			if (res == null)
+			EnvDTE.ProjectItem projectItem = FindRecursive(items, filePath);
+			if (projectItem == null)
 			{
                 try
                 {
-                    res = items.AddFromFile(filePath);
+                    projectItem = items.AddFromFile(filePath);
                 }
                 catch (Exception e)
                 {
@@ -115,7 +115,7 @@ namespace Telerik.Reporting.Vs.Common
                     return null;
                 }
 			}
-			return res;
+			return projectItem;
 		}
 
 		/// <summary>
@@ -124,26 +124,26 @@ namespace Telerik.Reporting.Vs.Common
 		/// </summary>
 		public static EnvDTE.ProjectItem FindRecursive(ProjectItems items, string fullPath)
 		{
-			EnvDTE.ProjectItem res = null;
+			EnvDTE.ProjectItem found = null;
 
 			foreach (EnvDTE.ProjectItem item in items)
 			{
 				if (GetFullPath(item) == fullPath)
 				{
-					res = item;
+					found = item;
 				}
 				else
 				{
 					// Nested items are searched before the next sibling, so a match deeper in an
 					// earlier item wins.
-					res = FindRecursive(item.ProjectItems, fullPath);
+					found = FindRecursive(item.ProjectItems, fullPath);
 				}
 
-				if (res != null)
+				if (found != null)
 					break;
 			}
 
-			return res;
+			return found;
 		}
         
 		public static string GetFullPath(EnvDTE.ProjectItem item)
@@ -188,8 +188,8 @@ namespace Telerik.Reporting.Vs.Common
 			// added to the project.
 			CopyFile(targetDir, filePath);
 
-			string path2 = Path.Combine(targetDir, Path.GetFileName(filePath));
-			EnvDTE.ProjectItem item = FindOrAddFile(folder.ProjectItems, path2);
+			string targetPath = Path.Combine(targetDir, Path.GetFileName(filePath));
+			EnvDTE.ProjectItem item = FindOrAddFile(folder.ProjectItems, targetPath);
 			// 1 is the CopyToOutputDirectory value used here for copying; it is passed as uint to
 			// match the property type.
 			item.SetPropertyValue("CopyToOutputDirectory", 1u);
@@ -206,27 +206,27 @@ namespace Telerik.Reporting.Vs.Common
 			string targetDir = GetFullPath(folder);
 			CopyFile(targetDir, filePath);
 
-			string path2 = Path.Combine(targetDir, Path.GetFileName(filePath));
-			EnvDTE.ProjectItem item = FindOrAddFile(folder.ProjectItems, path2);
+			string targetPath = Path.Combine(targetDir, Path.GetFileName(filePath));
+			EnvDTE.ProjectItem item = FindOrAddFile(folder.ProjectItems, targetPath);
 			item.SetPropertyValue("BuildAction", (uint)VSLangProj.prjBuildAction.prjBuildActionEmbeddedResource);
 		}
 
         /// <summary>
-        /// Checks if the input <paramref name="proj"/> has an <paramref name="extenderName"/>.
+        /// Checks if the input <paramref name="project"/> has an <paramref name="extenderName"/>.
         /// </summary>
-        /// <param name="proj"></param>
+        /// <param name="project"></param>
         /// <param name="extenderName"></param>
         /// <returns></returns>
         /// <remarks>
         /// Particularly, this method can be used to determine whether the project is an Office project added via "Add Office Development Support".
         /// </remarks>
-        public static bool HasExtender(this Project proj, string extenderName)
+        public static bool HasExtender(this Project project, string extenderName)
 		{
 			// Any failure reading ExtenderNames, including a null array, is reported as no
 			// extender.
 			try
 			{
-				object[] extenderNames = (object[])proj.ExtenderNames;
+				object[] extenderNames = (object[])project.ExtenderNames;
 				return extenderNames.Length > 0 && extenderNames.Any(extenderNameObject => extenderNameObject.ToString() == extenderName);
 			}
 			catch

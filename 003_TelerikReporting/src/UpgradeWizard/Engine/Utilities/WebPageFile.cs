@@ -121,29 +121,29 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                         // keeps its last value.
                         for (int i = 1; i < attrNameGroup.Captures.Count; i++)
                         {
-                            Capture _attrNameCapture = attrNameGroup.Captures[i];
-                            Capture _attrValCapture = attrValGroup.Captures[i];
-                            string name = _attrNameCapture.Value.ToLower();
+                            Capture attributeNameCapture = attrNameGroup.Captures[i];
+                            Capture attributeValueCapture = attrValGroup.Captures[i];
+                            string name = attributeNameCapture.Value.ToLower();
                             switch (name)
                             {
                                 case "assembly":
-                                    registerDirective.Assembly = _attrValCapture.Value;
+                                    registerDirective.Assembly = attributeValueCapture.Value;
                                     break;
 
                                 case "namespace":
-                                    registerDirective.Namespace = _attrValCapture.Value;
+                                    registerDirective.Namespace = attributeValueCapture.Value;
                                     break;
 
                                 case "src":
-                                    registerDirective.Source = _attrValCapture.Value;
+                                    registerDirective.Source = attributeValueCapture.Value;
                                     break;
 
                                 case "tagname":
-                                    registerDirective.TagName = _attrValCapture.Value;
+                                    registerDirective.TagName = attributeValueCapture.Value;
                                     break;
 
                                 case "tagprefix":
-                                    registerDirective.TagPrefix = _attrValCapture.Value;
+                                    registerDirective.TagPrefix = attributeValueCapture.Value;
                                     break;
                             }
                         }
@@ -174,17 +174,17 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                         AssemblyDirective assemblyDirective = new AssemblyDirective();
                         for (int i = 1; i < attrNameGroup.Captures.Count; i++)
                         {
-                            Capture _attrNameCapture = attrNameGroup.Captures[i];
-                            Capture _attrValCapture = attrValGroup.Captures[i];
-                            string name = _attrNameCapture.Value.ToLower();
+                            Capture attributeNameCapture = attrNameGroup.Captures[i];
+                            Capture attributeValueCapture = attrValGroup.Captures[i];
+                            string name = attributeNameCapture.Value.ToLower();
                             switch (name)
                             {
                                 case "name":
-                                    assemblyDirective.Name = _attrValCapture.Value;
+                                    assemblyDirective.Name = attributeValueCapture.Value;
                                     break;
 
                                 case "src":
-                                    assemblyDirective.Source = _attrValCapture.Value;
+                                    assemblyDirective.Source = attributeValueCapture.Value;
                                     break;
                             }
                         }
@@ -232,17 +232,17 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                         RegisterDirective registerDirective = new RegisterDirective();
                         for (int j = 1; j < attrNameGroup.Captures.Count; j++)
                         {
-                            Capture _attrNameCapture = attrNameGroup.Captures[j];
-                            Capture _attrValCapture = attrValGroup.Captures[j];
-                            string name = _attrNameCapture.Value.ToLower();
+                            Capture attributeNameCapture = attrNameGroup.Captures[j];
+                            Capture attributeValueCapture = attrValGroup.Captures[j];
+                            string name = attributeNameCapture.Value.ToLower();
                             switch (name)
                             {
                                 case "assembly":
-                                    registerDirective.Assembly = _attrValCapture.Value;
+                                    registerDirective.Assembly = attributeValueCapture.Value;
                                     break;
 
                                 case "src":
-                                    registerDirective.Source = _attrValCapture.Value;
+                                    registerDirective.Source = attributeValueCapture.Value;
                                     break;
                             }
                         }
@@ -309,17 +309,17 @@ namespace Telerik.Reporting.UpgradeWizard.Engine.Utilities
                         AssemblyDirective assemblyDirective = new AssemblyDirective();
                         for (int j = 1; j < attrNameGroup.Captures.Count; j++)
                         {
-                            Capture _attrNameCapture = attrNameGroup.Captures[j];
-                            Capture _attrValCapture = attrValGroup.Captures[j];
-                            string name = _attrNameCapture.Value.ToLower();
+                            Capture attributeNameCapture = attrNameGroup.Captures[j];
+                            Capture attributeValueCapture = attrValGroup.Captures[j];
+                            string name = attributeNameCapture.Value.ToLower();
                             switch (name)
                             {
                                 case "name":
-                                    assemblyDirective.Name = _attrValCapture.Value;
+                                    assemblyDirective.Name = attributeValueCapture.Value;
                                     break;
 
                                 case "src":
-                                    assemblyDirective.Source = _attrValCapture.Value;
+                                    assemblyDirective.Source = attributeValueCapture.Value;
                                     break;
                             }
                         }
