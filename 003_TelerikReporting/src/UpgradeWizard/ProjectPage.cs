@@ -36,7 +36,7 @@ namespace Telerik.Reporting.UpgradeWizard
             { 
                 return versionPanel.Controls
                     .OfType<RadioButton>()
-                    .Where(rbtn => rbtn.Tag is Product);
+                    .Where(radioButton => radioButton.Tag is Product);
             }
         }
 
@@ -46,22 +46,22 @@ namespace Telerik.Reporting.UpgradeWizard
             {
                 // Radio buttons sharing one panel are mutually exclusive, so at most one is
                 // checked and SingleOrDefault does not throw.
-                RadioButton rbtn = ProductRadioButtons.SingleOrDefault(rbtn1 => rbtn1.Checked);
-                if (rbtn == null)
+                RadioButton radioButton = ProductRadioButtons.SingleOrDefault(button => button.Checked);
+                if (radioButton == null)
                 {
                     return null;
                 }
                 
-                return rbtn.Tag as Product;
+                return radioButton.Tag as Product;
             }
             set
             {
                 // Products are matched by reference against the instances stored in the button
                 // tags.
-                RadioButton rbtn = ProductRadioButtons.FirstOrDefault(rbtn1 => rbtn1.Tag == value);
-                if (rbtn != null)
+                RadioButton radioButton = ProductRadioButtons.FirstOrDefault(button => button.Tag == value);
+                if (radioButton != null)
                 {
-                    rbtn.Checked = true;
+                    radioButton.Checked = true;
                 }
             }
         }
@@ -108,12 +108,12 @@ namespace Telerik.Reporting.UpgradeWizard
             Engine.ProductListEx engineProducts = Context.Products;
             if (engineProducts != null)
             {
-                foreach (Product item in engineProducts)
+                foreach (Product product in engineProducts)
                 {
-                    if (item.IsInstalled)
+                    if (product.IsInstalled)
                     {
-                        RadioButton rbtn = CreateRadioButton(item);
-                        versionPanel.Controls.Add(rbtn);
+                        RadioButton radioButton = CreateRadioButton(product);
+                        versionPanel.Controls.Add(radioButton);
                     }
                 }
             }    
@@ -171,7 +171,7 @@ namespace Telerik.Reporting.UpgradeWizard
 
         void AttachProductSelectEvents()
         {
-            ProductRadioButtons.ToList().ForEach(rbtn => { rbtn.CheckedChanged += new EventHandler(radioButton_CheckedChanged); });
+            ProductRadioButtons.ToList().ForEach(radioButton => { radioButton.CheckedChanged += new EventHandler(radioButton_CheckedChanged); });
         }
 
         void AttachTreeViewCheckEvents()
@@ -182,7 +182,7 @@ namespace Telerik.Reporting.UpgradeWizard
 
         void DetachProductSelectEvents()
         {
-            ProductRadioButtons.ToList().ForEach(rbtn => { rbtn.CheckedChanged -= new EventHandler(radioButton_CheckedChanged); });
+            ProductRadioButtons.ToList().ForEach(radioButton => { radioButton.CheckedChanged -= new EventHandler(radioButton_CheckedChanged); });
         }
 
         void DetachTreeViewCheckEvents()
@@ -250,13 +250,13 @@ namespace Telerik.Reporting.UpgradeWizard
 
         void SelectRadioButtonByProduct(Product product)
         {
-            foreach (var rbtn in ProductRadioButtons)
+            foreach (var radioButton in ProductRadioButtons)
             {
-                if (product == rbtn.Tag as Product)
+                if (product == radioButton.Tag as Product)
                 {
-                    if (!rbtn.Checked)
+                    if (!radioButton.Checked)
                     {
-                        rbtn.Checked = true;
+                        radioButton.Checked = true;
                     }
                     else
                     {
@@ -264,7 +264,7 @@ namespace Telerik.Reporting.UpgradeWizard
                         // CheckedChanged event, so the handler is called directly to still set the
                         // version and re-check projects. The handler ignores its event args, so
                         // null is passed.
-                        radioButton_CheckedChanged(rbtn, null);
+                        radioButton_CheckedChanged(radioButton, null);
                     }
 
                     break;
@@ -308,11 +308,11 @@ namespace Telerik.Reporting.UpgradeWizard
 
         void radioButton_CheckedChanged(object sender, EventArgs eventArgs)
         {
-            RadioButton rbtn = sender as RadioButton;
-            if (rbtn != null)
+            RadioButton radioButton = sender as RadioButton;
+            if (radioButton != null)
             {
-                Context.Version = (rbtn.Tag as Product).Version;
-                CheckUpgradeItems(rbtn.Tag as Product);
+                Context.Version = (radioButton.Tag as Product).Version;
+                CheckUpgradeItems(radioButton.Tag as Product);
             }
 
             UpdateWizardUI();
@@ -383,20 +383,20 @@ namespace Telerik.Reporting.UpgradeWizard
 
         RadioButton CreateRadioButton(Product product)
         {
-            RadioButton rbtn = new RadioButton();
-            rbtn.Text = product.Name;
-            rbtn.Tag = product;
-            rbtn.Dock = DockStyle.Top;
-            rbtn.AutoEllipsis = true;
+            RadioButton radioButton = new RadioButton();
+            radioButton.Text = product.Name;
+            radioButton.Tag = product;
+            radioButton.Dock = DockStyle.Top;
+            radioButton.AutoEllipsis = true;
 
-            toolTip.SetToolTip(rbtn, product.GetDescription());
+            toolTip.SetToolTip(radioButton, product.GetDescription());
 
             if (null != product.Version)
             {
-                rbtn.Text = String.Format("{0} ({1})", product.Name, product.Version);
+                radioButton.Text = String.Format("{0} ({1})", product.Name, product.Version);
             }
             
-            return rbtn;
+            return radioButton;
         }
 
         bool TreeNodeCanBeChecked(TreeNode treeNode, Product product, bool showWarning)

@@ -92,7 +92,7 @@ namespace Telerik.Reporting.UpgradeWizard
         private void StartUpgradeWizard(Version defaultVersion)
         {
             // The wizard needs an open solution. A missing DTE or solution counts as none open.
-            if (this.VerifySolution() == false)
+            if (!this.VerifySolution())
             {
                 this.ShowMessage("Please open a solution before running this wizard!");
                 return;
@@ -138,10 +138,10 @@ namespace Telerik.Reporting.UpgradeWizard
         /// </summary>
         private void ShowDialog(Form dialogForm)
         {
-            IUIService UIService = (IUIService)this.serviceProvider.GetService(typeof(IUIService));
-            if (UIService != null)
+            IUIService uiService = (IUIService)this.serviceProvider.GetService(typeof(IUIService));
+            if (uiService != null)
             {
-                UIService.ShowDialog(dialogForm);
+                uiService.ShowDialog(dialogForm);
             }
             else
             {
@@ -151,10 +151,10 @@ namespace Telerik.Reporting.UpgradeWizard
 
         private void ShowMessage(string messageText)
         {
-            IUIService UIService = (IUIService)this.serviceProvider.GetService(typeof(IUIService));
-            if (UIService != null)
+            IUIService uiService = (IUIService)this.serviceProvider.GetService(typeof(IUIService));
+            if (uiService != null)
             {
-                UIService.ShowMessage(messageText);
+                uiService.ShowMessage(messageText);
             }
             else
             {
@@ -164,10 +164,10 @@ namespace Telerik.Reporting.UpgradeWizard
 
         private void ShowError(string messageText)
         {
-            IUIService UIService = (IUIService)this.serviceProvider.GetService(typeof(IUIService));
-            if (UIService != null)
+            IUIService uiService = (IUIService)this.serviceProvider.GetService(typeof(IUIService));
+            if (uiService != null)
             {
-                UIService.ShowError(messageText);
+                uiService.ShowError(messageText);
             }
             else
             {
@@ -228,8 +228,7 @@ namespace Telerik.Reporting.UpgradeWizard
             // DTE projects yield null and are skipped by the caller.
             hierarchy.GetProperty((uint)VSConstants.VSITEMID.Root, (int)__VSHPROPID.VSHPROPID_ExtObject, out projectObject);
 
-            Project project = projectObject as Project;
-            return project;
+            return projectObject as Project;
         }
 
         public void Dispose()
@@ -307,7 +306,7 @@ namespace Telerik.Reporting.UpgradeWizard
                     // Projects are keyed by full path, so a project reported twice is analyzed
                     // only once per solution session.
                     if (project != null &&
-                        openedProjects.ContainsKey(project.FullName) == false)
+                        !openedProjects.ContainsKey(project.FullName))
                     {
                         this.openedProjects.Add(project.FullName, project.Name);
                         // Only the first project that needs an upgrade schedules the wizard. While

@@ -118,10 +118,10 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
 
                 if (this is IProject)
                 {
-                    string tfHit = (this as IProject).TargetFrameworkVersion == null ? 
+                    string targetFramework = (this as IProject).TargetFrameworkVersion == null ? 
                         "(not detected)" : 
                         ".NET Framework " + (this as IProject).TargetFrameworkVersion.ToString();
-                    stringBuilder.AppendFormat("Target framework: {0}\n", tfHit);
+                    stringBuilder.AppendFormat("Target framework: {0}\n", targetFramework);
                 }
 
                 if (!string.IsNullOrEmpty(this.error))
@@ -269,9 +269,7 @@ namespace Telerik.Reporting.UpgradeWizard.Engine
 
             string toVer = this.context.Version.ToString();
             
-            Mapping mapping = this.Products.GetUpgradeMapping(fromVer, toVer);
-
-            return mapping;
+            return this.Products.GetUpgradeMapping(fromVer, toVer);
         }
 
         /// <summary>
