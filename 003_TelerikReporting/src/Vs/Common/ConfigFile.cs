@@ -249,10 +249,10 @@ namespace Telerik.Reporting.Vs.Common
 
         private void ReadRenderExtensions(XmlDocument document, XmlNamespaceManager manager)
         {
-            XmlNodeList xmlNodeSections = document.SelectNodes("cfg:configuration/cfg:Telerik.Reporting/cfg:Extensions/cfg:Render/cfg:Extension", manager);
-            if (xmlNodeSections != null)
+            XmlNodeList xmlNodeExtensions = document.SelectNodes("cfg:configuration/cfg:Telerik.Reporting/cfg:Extensions/cfg:Render/cfg:Extension", manager);
+            if (xmlNodeExtensions != null)
             {
-                foreach (XmlElement xmlElement in xmlNodeSections)
+                foreach (XmlElement xmlElement in xmlNodeExtensions)
                 {
                     RenderExtension renderExtension = new RenderExtension();
 
@@ -264,10 +264,10 @@ namespace Telerik.Reporting.Vs.Common
                     // Parameters are attached to the extension they belong to. They are not
                     // matched against the file on save, only rewritten when the extension is newly
                     // added.
-                    XmlNodeList extensions = xmlElement.SelectNodes("cfg:Parameters/cfg:Parameter", manager);
-                    if (extensions != null)
+                    XmlNodeList parameters = xmlElement.SelectNodes("cfg:Parameters/cfg:Parameter", manager);
+                    if (parameters != null)
                     {
-                        foreach (XmlElement subElement in extensions)
+                        foreach (XmlElement subElement in parameters)
                         {
                             ConfigParameter configParameter = new ConfigParameter();
 
@@ -285,11 +285,11 @@ namespace Telerik.Reporting.Vs.Common
 
         private void ReadSessionProviders(XmlDocument document, XmlNamespaceManager manager)
         {
-            XmlNodeList xmlNodeSessions = document.SelectNodes("cfg:configuration/cfg:Telerik.Reporting/cfg:SessionState/cfg:Providers/cfg:Provider", manager);
+            XmlNodeList xmlNodeProviders = document.SelectNodes("cfg:configuration/cfg:Telerik.Reporting/cfg:SessionState/cfg:Providers/cfg:Provider", manager);
 
-            if (xmlNodeSessions != null)
+            if (xmlNodeProviders != null)
             {
-                foreach (XmlElement xmlElement in xmlNodeSessions)
+                foreach (XmlElement xmlElement in xmlNodeProviders)
                 {
                     SessionProvider sessionProvider = new SessionProvider();
 
@@ -504,11 +504,11 @@ namespace Telerik.Reporting.Vs.Common
             {
                 ConfigSections configSections = new ConfigSections(this.configSections);
 
-                XmlNodeList xmlConfigSessions = xmlNodeSections.SelectNodes("cfg:section", manager);
+                XmlNodeList xmlConfigSections = xmlNodeSections.SelectNodes("cfg:section", manager);
 
-                if (xmlConfigSessions != null)
+                if (xmlConfigSections != null)
                 {
-                    foreach (XmlElement xmlElement in xmlConfigSessions)
+                    foreach (XmlElement xmlElement in xmlConfigSections)
                     {
                         ConfigSection configSection = new ConfigSection();
                         configSection.Name = xmlElement.GetAttribute("name");

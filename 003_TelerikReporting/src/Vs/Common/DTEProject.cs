@@ -110,7 +110,7 @@ namespace Telerik.Reporting.Vs.Common
 
             // A moniker that fails to parse comes back null, which equals default and yields an
             // empty version.
-            if(default(TargetFrameworkMoniker) != moniker)
+            if(null != moniker)
                 return moniker.Version;
 
             return String.Empty;
@@ -246,12 +246,12 @@ namespace Telerik.Reporting.Vs.Common
 
         internal ProjectItem GetCodeFolderProjectItem()
         {
-            ProjectItem itemFromFileOrFolder = this.EnsureCodeFolder();
-            if (itemFromFileOrFolder == null)
+            ProjectItem codeFolderProjectItem = this.EnsureCodeFolder();
+            if (codeFolderProjectItem == null)
             {
                 throw new InvalidOperationException("Could not get code folder.");
             }
-            return itemFromFileOrFolder;
+            return codeFolderProjectItem;
         }
 
         public string GetOutputFileName(Configuration config)
@@ -542,17 +542,17 @@ namespace Telerik.Reporting.Vs.Common
                 return Type.GetType(typeName);
             }
 
-            Type t = null;
+            Type type = null;
             try
             {
-                t = TypeResolutionService.GetType(typeName, true);
+                type = TypeResolutionService.GetType(typeName, true);
             }
             catch
             {
                 //Unable to load third party type
             }
 
-            if (t == null)
+            if (type == null)
             {
                 // Retries with the assembly qualifier dropped, e.g. "A.B, Lib" becomes "A.B"; a
                 // name without a comma, or one starting with it, gives null.
@@ -564,7 +564,7 @@ namespace Telerik.Reporting.Vs.Common
                 string shortTypeName = typeName.Substring(0, commaIndex);
                 try
                 {
-                    t = TypeResolutionService.GetType(shortTypeName, true);
+                    type = TypeResolutionService.GetType(shortTypeName, true);
                 }
                 catch
                 {
@@ -572,7 +572,7 @@ namespace Telerik.Reporting.Vs.Common
                 }
             }
 
-            return t;
+            return type;
         }
 
         #endregion
