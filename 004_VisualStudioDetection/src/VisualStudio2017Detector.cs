@@ -35,8 +35,8 @@ namespace VisualStudioDetection {
                 enumInstances.Next(batchCount, instancesByBatches, out instancesCount);
                 // Only index 0 is read, which matches the batch size of one.
                 if (0 < instancesCount) {
-                    var vsInstance = this.GetVisualStudioInfo(instancesByBatches[0]);
-                    vsInfos.Add(vsInstance);
+                    var vsInfo = this.GetVisualStudioInfo(instancesByBatches[0]);
+                    vsInfos.Add(vsInfo);
                 }
             } while (0 < instancesCount);
 
