@@ -87,15 +87,15 @@ namespace Telerik.Reporting.Vs.Common
 
             // Only the first namespace is used; when the collection has no namespace the
             // collection itself is returned, so top-level code still gets searched.
-            CodeNamespace ns = elements.OfType<CodeNamespace>().FirstOrDefault();
-            if (ns == null)
+            CodeNamespace codeNamespace = elements.OfType<CodeNamespace>().FirstOrDefault();
+            if (codeNamespace == null)
             {
                 Tracer.Trace("No namespace.");
                 return elements;
             }
 
-            Tracer.Trace("Namespace Kind: {0}", ns.Kind);
-            return ns.Members;
+            Tracer.Trace("Namespace Kind: {0}", codeNamespace.Kind);
+            return codeNamespace.Members;
         }
 
         public static CodeFunction GetMethod(string functionName, CodeElements elements)
