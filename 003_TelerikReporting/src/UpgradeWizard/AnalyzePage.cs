@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using EnvDTE;
-using ProjectItem = EnvDTE.ProjectItem;
 
 using Telerik.Reporting.WizardFramework;
 using Telerik.Reporting.UpgradeWizard.Engine;
@@ -200,62 +199,6 @@ namespace Telerik.Reporting.UpgradeWizard
 			}
 
 			return System.IO.Path.Combine(logDirectory, "UpgradeWizardLog.xml");
-		}
-
-		private static string GetSolutionPath(Solution solution)
-		{
-			if (!string.IsNullOrEmpty(solution.FullName))
-			{
-				return System.IO.Path.GetDirectoryName(solution.FullName);
-			}
-
-			if (solution.Projects == null)
-			{
-				return string.Empty;
-			}
-
-			foreach (Project project in solution.Projects)
-			{
-				string projectPath = GetProjectPath(project);
-				if (!string.IsNullOrEmpty(projectPath))
-				{
-					return projectPath;
-				}
-			}
-
-			return string.Empty;
-		}
-
-		/// <summary>
-		/// A project without a file name is searched depth-first through its items' sub projects;
-		/// the first non-empty path wins.
-		/// </summary>
-		private static string GetProjectPath(Project project)
-		{
-			if (!string.IsNullOrEmpty(project.FullName))
-			{
-				return System.IO.Path.GetDirectoryName(project.FullName);
-			}
-
-			if (project.ProjectItems == null)
-			{
-				return string.Empty;
-			}
-
-			foreach (ProjectItem projectItem in project.ProjectItems)
-			{
-				Project subProject = projectItem.SubProject;
-				if (subProject != null)
-				{
-					string subProjectPath = GetProjectPath(subProject);
-					if (!string.IsNullOrEmpty(subProjectPath))
-					{
-						return subProjectPath;
-					}
-				}
-			}
-
-			return string.Empty;
 		}
 		#endregion
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using EnvDTE;
-using ProjectItem = EnvDTE.ProjectItem;
 
 using Telerik.Reporting.WizardFramework;
 using Telerik.Reporting.UpgradeWizard.Engine;
@@ -181,58 +180,6 @@ namespace Telerik.Reporting.UpgradeWizard
 			}
 
 			return currentPath;
-		}
-
-		private static string GetSolutionPath(Solution solution)
-		{
-			if (!string.IsNullOrEmpty(solution.FullName))
-			{
-				return Path.GetDirectoryName(solution.FullName);
-			}
-
-			if (solution.Projects == null)
-			{
-				return string.Empty;
-			}
-
-			foreach (Project project in solution.Projects)
-			{
-				string projectPath = GetProjectPath(project);
-				if (!string.IsNullOrEmpty(projectPath))
-				{
-					return projectPath;
-				}
-			}
-
-			return string.Empty;
-		}
-
-		private static string GetProjectPath(Project project)
-		{
-			if (!string.IsNullOrEmpty(project.FullName))
-			{
-				return Path.GetDirectoryName(project.FullName);
-			}
-
-			if (project.ProjectItems == null)
-			{
-				return string.Empty;
-			}
-
-			foreach (ProjectItem projectItem in project.ProjectItems)
-			{
-				Project subProject = projectItem.SubProject;
-				if (subProject != null)
-				{
-					string subProjectPath = GetProjectPath(subProject);
-					if (!string.IsNullOrEmpty(subProjectPath))
-					{
-						return subProjectPath;
-					}
-				}
-			}
-
-			return string.Empty;
 		}
 
 		#region Component Designer generated code
